@@ -1,0 +1,10 @@
+namespace TelvoVan.Universal.WinPhone.WinRT.Models
+{
+    /// <summary>
+    /// Internal ad content kinds, not exposed outside the component.
+    /// </summary>
+    enum AdType
+    {
+        DynamicText, StaticImage, AnimatedImage, VideoImage
+    }
+}

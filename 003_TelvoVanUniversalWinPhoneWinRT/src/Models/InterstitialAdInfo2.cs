@@ -1,0 +1,6 @@
+namespace TelvoVan.Universal.WinPhone.WinRT.Models
+{
+    internal sealed partial class InterstitialAdInfo2 : IInterstitialAdInfoClass
+    {
+    }
+}

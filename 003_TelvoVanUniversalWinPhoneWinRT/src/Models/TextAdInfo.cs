@@ -1,0 +1,6 @@
+namespace TelvoVan.Universal.WinPhone.WinRT.Models
+{
+    internal sealed partial class TextAdInfo : IAdInfoClass
+    {
+    }
+}
