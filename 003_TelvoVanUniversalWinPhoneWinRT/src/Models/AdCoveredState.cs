@@ -5,6 +5,6 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Models
     /// </summary>
     enum AdCoveredState
     {
-        Resized, Transparent, OffScreen, Covered, Collapsed, IsHitTestVisible, FullyVisible
+        Resized, Transparent, OffScreen, Covered, Collapsed, IsHitTestVisible, FullyVisible, Visible = FullyVisible
     }
 }

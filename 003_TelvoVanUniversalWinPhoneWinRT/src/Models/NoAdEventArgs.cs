@@ -7,8 +7,15 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Models
     /// </summary>
     public sealed class NoAdEventArgs
     {
+        public string Message
+        {
+            get;
+            private set;
+        }
+
         public NoAdEventArgs(string message)
         {
+            this.Message = message;
         }
 
         public override string ToString()

@@ -44,8 +44,8 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
         private ControlSettings _controlSettings;
         private readonly NetworkManager _networkManager;
         private readonly ActionManager _actionManager;
-        private AdInfo _currentAdInfo;
-        private AdInfo _nextAdInfo;
+        private TextAdInfo _currentAdInfo;
+        private TextAdInfo _nextAdInfo;
         private DispatcherTimer _loadingTimer;
         private DispatcherTimer _loggingTimer;
         private DispatcherTimer _animationClickTimer;
@@ -928,7 +928,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
         /// A missing event or missing ad is reported as a loading error, which may collapse the
         /// control if CollapseOnError is set.
         /// </summary>
-        private void OnNetworkManagerAdLoaded(object sender, AdLoadedEventArgs e)
+        private void OnNetworkManagerAdLoaded(object sender, AdLoadedEventArgs2 e)
         {
             if (e == null)
             {
@@ -957,7 +957,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
         /// The mirror snapshot is taken before the new content is written, so it shows the outgoing
         /// ad, which the transition animation then slides away.
         /// </summary>
-        private async void ShowAd(AdInfo newAd)
+        private async void ShowAd(TextAdInfo newAd)
         {
             if (_textAdFrame == null)
             {
@@ -975,7 +975,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             // so a tap during the transition opens the ad the user was looking at.
             if (currentUrl != null || currentMarketplaceAppId != null)
             {
-                _nextAdInfo = new AdInfo
+                _nextAdInfo = new TextAdInfo
                 {
                     Url = newAd.Url,
                     MarketplaceAppId = newAd.MarketplaceAppId
@@ -1017,12 +1017,12 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             }
         }
 
-        private void OnNetworkManagerAdLoadingError(object sender, AdLoadingErrorEventArgs e)
+        private void OnNetworkManagerAdLoadingError(object sender, AdLoadingErrorEventArgs2 e)
         {
             OnAdLoadingError(e.Error);
         }
 
-        private void OnNetworkManagerNoAd(object sender, NoAdEventArgs e)
+        private void OnNetworkManagerNoAd(object sender, NoAdEventArgs2 e)
         {
             OnNoAd(e.Message);
         }
@@ -1125,14 +1125,14 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             AdCovered?.Invoke(this, adCoveredEventArgs);
         }
 
-        private void OnAdLoaded(AdInfo newAd)
+        private void OnAdLoaded(TextAdInfo newAd)
         {
-            AdLoaded?.Invoke(this, new AdLoadedEventArgs(newAd));
+            AdLoaded?.Invoke(this, new AdLoadedEventArgs(newAd.ToAdInfo()));
         }
 
-        private void OnAdClick(AdInfo ad)
+        private void OnAdClick(TextAdInfo ad)
         {
-            AdClick?.Invoke(this, new AdClickEventArgs(ad));
+            AdClick?.Invoke(this, new AdClickEventArgs(ad.ToAdInfo()));
         }
 
         /// <summary>

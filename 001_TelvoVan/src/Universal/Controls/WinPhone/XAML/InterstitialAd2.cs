@@ -25,7 +25,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
     {
         #region Fields
         private readonly Popup _popup = new Popup();
-        private InterstitialAdInfo _currentAd = null;
+        private InterstitialAdInfo2 _currentAd = null;
         private BitmapImage _cachedBitmapImage = null;
         private InterstitialNetworkManager _networkManager = null;
         private bool _needToShow = false;
@@ -136,14 +136,14 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             }
         }
 
-        private void OnClosed(InterstitialAdInfo ad)
+        private void OnClosed(InterstitialAdInfo2 ad)
         {
-            AdClosed?.Invoke(this, new InterstitialAdLoadedEventArgs(ad));
+            AdClosed?.Invoke(this, new InterstitialAdLoadedEventArgs(ad?.ToAdInfo()));
         }
 
-        private void OnAdClick(InterstitialAdInfo ad)
+        private void OnAdClick(InterstitialAdInfo2 ad)
         {
-            AdClicked?.Invoke(this, new InterstitialAdClickEventArgs(ad));
+            AdClicked?.Invoke(this, new InterstitialAdClickEventArgs(ad.ToAdInfo()));
         }
 
         private void OnAdLoadingError(Exception error)
@@ -152,9 +152,9 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             AdLoadingError?.Invoke(this, new InterstitialAdLoadingErrorEventArgs(error));
         }
 
-        private void OnAdLoaded(InterstitialAdInfo newAd)
+        private void OnAdLoaded(InterstitialAdInfo2 newAd)
         {
-            AdLoaded?.Invoke(this, new InterstitialAdLoadedEventArgs(newAd));
+            AdLoaded?.Invoke(this, new InterstitialAdLoadedEventArgs(newAd.ToAdInfo()));
         }
 
         private void OnNoAd(string message)
@@ -287,12 +287,12 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             LogImpression(TelvoVanClient.AppKey);
         }
 
-        private void OnNoAd(object sender, NoAdEventArgs e)
+        private void OnNoAd(object sender, NoAdEventArgs2 e)
         {
             OnNoAd(e.Message);
         }
 
-        private async void OnNetworkManagerAdLoaded(object sender, InterstitialAdLoadedEventArgs e)
+        private async void OnNetworkManagerAdLoaded(object sender, InterstitialAdLoadedEventArgs2 e)
         {
             if (e.NewAd == null)
             {
@@ -343,7 +343,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             }
         }
 
-        private void OnAdLoadingError(object sender, InterstitialAdLoadingErrorEventArgs e)
+        private void OnAdLoadingError(object sender, InterstitialAdLoadingErrorEventArgs2 e)
         {
             OnAdLoadingError(e.Error);
         }
@@ -377,7 +377,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             InterstitialAdCacher.Cache(newAd, newBmp);
             OnAdLoaded(newAd);
 
-            return newAd;
+            return newAd.ToAdInfo();
         }
 
         /// <summary>
@@ -466,7 +466,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
                     ShowPopup(false);
                 }
             }
-            return _currentAd;
+            return _currentAd?.ToAdInfo();
         }
 
         /// <summary>
