@@ -527,9 +527,8 @@ namespace Roll_the_ball
             _bestMoves = 0;
             if(modeString == "Classic")
             {
-                // Stored stars are indexed by slot within the world, so levelNumber must already
-                // be folded into 1..60 at this point.
-                starCount = MainPage._starClassicMode[levelNumber - 1];
+                // Stored stars are indexed by the global level, as storeStarAndLevelScore writes them.
+                starCount = MainPage._starClassicMode[actualLevel - 1];
                 _modeBackTex = "btn37";
                 modeNumber = 0;
                 _bestMoves = MainPage.GetBestMoves(modeString, actualLevel);
@@ -541,14 +540,14 @@ namespace Roll_the_ball
             }
             else if (modeString == "Rotation")
             {
-                starCount = MainPage._starRotationMode[levelNumber - 1];
+                starCount = MainPage._starRotationMode[actualLevel - 1];
                 _modeBackTex = "btn39";
                 modeNumber = 2;
                 _bestMoves = MainPage.GetBestMoves(modeString, actualLevel);
             }
             else if (modeString == "Moving")
             {
-                starCount = MainPage._starMovingMode[levelNumber - 1];
+                starCount = MainPage._starMovingMode[actualLevel - 1];
                 _modeBackTex = "btn40";
                 modeNumber = 3;
                 _bestMoves = MainPage.GetBestMoves(modeString, actualLevel);
@@ -788,7 +787,7 @@ namespace Roll_the_ball
             _listOfStarPositions.Add("FixedV", Vector2(0, 0 ));
 
             _listOfStarPositions.Add("MovableUR", Vector2(15 * _blockScale, -15 * _blockScale ));
-            _listOfStarPositions.Add("FixedUR", Vector2(15, -15 * _blockScale ));
+            _listOfStarPositions.Add("FixedUR", Vector2(15 * _blockScale, -15 * _blockScale ));
 
             _listOfStarPositions.Add("MovableLU", Vector2(-15 * _blockScale, -15 * _blockScale ));
             _listOfStarPositions.Add("FixedLU", Vector2(-15 * _blockScale, -15 * _blockScale ));
@@ -3620,7 +3619,7 @@ namespace Roll_the_ball
                 new Rectangle?(_sprites["star" + starIndex]._source), 
                 Color.White, 
                 _sprites["star" + starIndex].angle,
-                _sprites["star" + starIndex].center, 0.3f, 
+                _sprites["star" + starIndex].center, 0.3f * _blockScale, 
                 SpriteEffects.None, 0);
             }
 

@@ -60,7 +60,7 @@ namespace TweenAccesors
 
         public void setImageCenter()
         {
-            _imageCenter = new Vector2(_image.Width / 2, _image.Width / 2);
+            _imageCenter = new Vector2(_image.Width / 2, _image.Height / 2);
         }
 
         /// <summary>
