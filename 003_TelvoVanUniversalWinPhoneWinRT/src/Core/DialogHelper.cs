@@ -14,14 +14,14 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Core
 	static class DialogHelper
 	{
 		public static IAsyncOperation<object> DisplayDialog(
-			AdCoveredState adCoveredState)
+			AdCoveredState adCoveredState, UICommandInvokedHandler closed)
 		{
 			// Wraps the Task as an IAsyncOperation so it can cross the Windows Runtime boundary.
-			return DisplayDialogAsync(adCoveredState).AsAsyncOperation();
+			return DisplayDialogAsync(adCoveredState, closed).AsAsyncOperation();
 		}
 
 		async static Task<object> DisplayDialogAsync(
-			AdCoveredState adCoveredState)
+			AdCoveredState adCoveredState, UICommandInvokedHandler closed)
 		{
 			// A second call while a dialog is up returns null and shows nothing.
 			if (IsShowing) return null;
@@ -39,7 +39,7 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Core
 					try
 					{
 						var dlg = new MessageDialog(message);
-						dlg.Commands.Add(new UICommand("OK"));
+						dlg.Commands.Add(new UICommand("OK", closed));
 						// RunAsync finishes once this async lambda hits its first await, so the
 						// method returns before the dialog is closed.
 						await dlg.ShowAsync();

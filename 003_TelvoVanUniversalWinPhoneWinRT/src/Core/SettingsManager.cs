@@ -100,12 +100,12 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Core
                     return CreateSettings(controlVersion);
                 }
 
-                // IsInstallationReported becomes true whenever any value is stored, even a stored
-                // false.
+                // IsInstallationReported stays null until a report has been stored, so a failed
+                // report is tried again.
                 return new ControlSettings()
                 {
                     InstallationId = (Guid)composite["InstallationId"],
-                    IsInstallationReported = composite["InstallationReportedOn"] != null,
+                    IsInstallationReported = composite["InstallationReportedOn"] as bool?,
                     ClickedAdId = composite["ClickedAdId"] as int?,
                     ViewMode = composite["ViewMode"] as string,
                     AdSize = composite["AdSize"] as string,

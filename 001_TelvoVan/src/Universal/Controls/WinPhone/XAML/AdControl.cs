@@ -69,6 +69,26 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
 
         public event EventHandler<AdCoveredEventArgs> AdCovered;
 
+        /// <summary>
+        /// A phone banner: its template comes from Themes/Generic.xaml, and the network events
+        /// reach the handlers below.
+        /// </summary>
+        public AdControl()
+        {
+            DefaultStyleKey = typeof(AdControl);
+            _adSize = AdSize.BannerWP;
+            _networkManager = new NetworkManager(ControlVersion);
+            _actionManager = new ActionManager();
+            Loaded += OnLoaded;
+            Unloaded += OnUnloaded;
+            _networkManager.AdLoaded += OnNetworkManagerAdLoaded;
+            _networkManager.AdLoadingError += OnNetworkManagerAdLoadingError;
+            _networkManager.NoAd += OnNetworkManagerNoAd;
+            _networkManager.ImageLoaded += OnNetworkManagerImageLoaded;
+            _networkManager.InstallationLogCompleted += OnInstallationLogCompleted;
+            _networkManager.ClickLogCompleted += OnClickLoadCompleted;
+        }
+
         public event EventHandler<NoAdEventArgs> NoAd;
 
         public event EventHandler<AdLoadedEventArgs> AdLoaded;
@@ -184,6 +204,11 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
         private void OnAnimationClickTimerTick(object sender, object e)
         {
             _animationClickTimer.Stop();
+            // The first ad parks no click target.
+            if (_nextAdInfo == null)
+            {
+                return;
+            }
             _currentAdInfo.Url = _nextAdInfo.Url;
             _currentAdInfo.MarketplaceAppId = _nextAdInfo.MarketplaceAppId;
         }
@@ -229,8 +254,9 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
                 _loadingTimer.Interval = TimeSpan.FromSeconds(AdCacher.IsAdAvailable(RefreshInterval, _adSize)
                     ? AdCacher.ValidInSeconds(RefreshInterval)
                     : RefreshInterval);
-                _loadingTimer.Start();
             }
+            // Started on every load, since Unloaded stops it.
+            _loadingTimer.Start();
 
             if (_loggingTimer == null)
             {
@@ -352,11 +378,11 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             SetInDesignerTexts();
             ChangeSize(AdSize);
 
-            // The click timer gets no Tick handler here, so it does nothing when started.
             _animationClickTimer = new DispatcherTimer
             {
                 Interval = TimeSpan.FromSeconds(2)
             };
+            _animationClickTimer.Tick += OnAnimationClickTimerTick;
         }
 
         private async Task SetLogoImage()
@@ -397,6 +423,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
         private void HookUpToUIElements()
         {
             _mainAdPanel.Tapped += OnClickTargetTapped;
+            _telvoVanLogo.Tapped += OnTelvoVanLogoTapped;
             _mainAdPanel.PointerEntered += clickTarget_PointerEntered;
             _mainAdPanel.PointerExited += clickTarget_PointerExited;
         }
@@ -892,7 +919,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             // next ad loads. The saved id is cleared only in OnClickLoadCompleted.
             if (_controlSettings.ClickedAdId.HasValue)
             {
-                _networkManager.LogPreviousClick(_controlSettings.ClickedAdId.Value, _controlSettings.ViewMode, _controlSettings.AdSize, _currentAdInfo.AdType, ContextResolver.ResolveContext(this));
+                _networkManager.LogPreviousClick(_controlSettings.ClickedAdId.Value, _controlSettings.ViewMode, _controlSettings.AdSize, _currentAdInfo?.AdType, ContextResolver.ResolveContext(this));
             }
 
             // A cached ad is shown only if it differs from the current one. Otherwise the tick
@@ -967,8 +994,8 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             await CreateMirror();
             ShowTextAnimation();
 
-            var currentUrl = _currentAdInfo.Url;
-            var currentMarketplaceAppId = _currentAdInfo.MarketplaceAppId;
+            var currentUrl = _currentAdInfo?.Url;
+            var currentMarketplaceAppId = _currentAdInfo?.MarketplaceAppId;
 
             // If the outgoing ad had a click target, that target stays active and the new ad's
             // target is parked in _nextAdInfo. The click timer then swaps it in 2 seconds later,
@@ -1201,7 +1228,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             }
 
             _loadingTimer.Stop();
-            await DialogHelper.DisplayDialog(usability);
+            await DialogHelper.DisplayDialog(usability, MessageDialogClosed);
         }
 
         private void MessageDialogClosed(IUICommand command)
