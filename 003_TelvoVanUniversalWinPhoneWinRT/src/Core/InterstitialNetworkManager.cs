@@ -390,7 +390,7 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Core
             queryStringBuilder.AddArgument("deviceFirmwareVersion", this.InstallationInfo.DeviceFirmwareVersion);
             queryStringBuilder.AddArgument("deviceHardwareVersion", this.InstallationInfo.DeviceHardwareVersion);
             queryStringBuilder.AddArgument("osPlatform", this.InstallationInfo.OSPlatform);
-            queryStringBuilder.AddArgument("osVersion", this.InstallationInfo.OSVersion);
+            queryStringBuilder.AddArgument("osVersion", this.OsVersion);
             queryStringBuilder.AddArgument("devPlatform", this.InstallationInfo.DevPlatform);
             queryStringBuilder.AddArgument("viewMode", viewMode);
             queryStringBuilder.AddArgument("preferredLanguage", this.InstallationInfo.PreferredLanguage);

@@ -460,9 +460,6 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
                 else
                 {
                     OnAdLoaded(_currentAd);
-                    // ShowPopup(false) runs right after, so _needToShow stays true and the next
-                    // AdLoaded from the network manager will open the popup again with that ad.
-                    _needToShow = true;
                     ShowPopup(false);
                 }
             }
@@ -594,6 +591,11 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
 
         private void AfterClose()
         {
+            // One Back press can queue this from several handlers; only the first one closes.
+            if (!_popup.IsOpen)
+            {
+                return;
+            }
             try
             {
                 HardwareButtons.BackPressed -= HardwareButtons_BackPressed;
