@@ -16,5 +16,29 @@ namespace Tests.Sdk
             Assert.False(AdCacher.IsAdAvailable(30, AdSize.Banner300x250));
             Assert.False(AdCacher.IsAdAvailable(4, AdSize.BannerWP));
         }
+
+        [Fact]
+        public void SettingsKeepTheInstallationAndTheClickedAdAcrossReads()
+        {
+            var first = SettingsManager.GetSettings("8.1.0.0", true);
+            Assert.Null(first.IsInstallationReported);
+            first.ClickedAdId = 101;
+            first.ViewMode = "Portrait";
+            SettingsManager.SaveSettings(first);
+
+            var again = SettingsManager.GetSettings("8.1.0.0", false);
+            Assert.Equal(first.InstallationId, again.InstallationId);
+            Assert.Equal(101, again.ClickedAdId);
+            Assert.Equal("Portrait", again.ViewMode);
+            Assert.Null(again.IsInstallationReported);
+
+            again.ClickedAdId = null;
+            again.IsInstallationReported = true;
+            SettingsManager.SaveSettings(again);
+            var last = SettingsManager.GetSettings("8.1.0.0", false);
+            Assert.Null(last.ClickedAdId);
+            Assert.True(last.IsInstallationReported);
+            Assert.Equal(first.InstallationId, last.InstallationId);
+        }
     }
 }

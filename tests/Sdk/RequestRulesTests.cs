@@ -57,16 +57,16 @@ namespace Tests.Sdk
         }
 
         [Theory]
-        [InlineData(ContextType.Default, "p")]
-        [InlineData(ContextType.MediatorPlacement, "am")]
-        [InlineData(ContextType.RotatorPlacement, "ar")]
-        [InlineData(ContextType.GamePlacement, "ge")]
-        [InlineData(ContextType.GameMediatorPlacement, "gm")]
-        [InlineData(ContextType.GameRotatorPlacement, "gr")]
-        [InlineData(ContextType.None, null)]
-        public void ContextCodes(ContextType context, string code)
+        [InlineData("Default", "p")]
+        [InlineData("MediatorPlacement", "am")]
+        [InlineData("RotatorPlacement", "ar")]
+        [InlineData("GamePlacement", "ge")]
+        [InlineData("GameMediatorPlacement", "gm")]
+        [InlineData("GameRotatorPlacement", "gr")]
+        [InlineData("None", null)]
+        public void ContextCodes(string context, string code)
         {
-            Assert.Equal(code, Arg(Build(Manager(), "GetAdRequestUri", null, context), "ctx"));
+            Assert.Equal(code, Arg(Build(Manager(), "GetAdRequestUri", null, Enum.Parse<ContextType>(context)), "ctx"));
         }
 
         [Fact]
