@@ -1,4 +1,5 @@
 // Stands in for Windows.UI.Xaml.Application and Window (WinRT): the app object, how the phone started it, and its one window.
+using System.Globalization;
 using System.Threading;
 using Windows.ApplicationModel;
 using Windows.ApplicationModel.Activation;
@@ -35,6 +36,9 @@ namespace Windows.UI.Xaml
         {
             Window.Current.Content = null;
             CoreDispatcher.Main.Clear();
+            // A phone always has a language and region: en-US where the environment gives none (C locale).
+            if (CultureInfo.CurrentUICulture.Name == "") CultureInfo.CurrentUICulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("en-US");
+            if (CultureInfo.CurrentCulture.Name == "") CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("en-US");
             SynchronizationContext.SetSynchronizationContext(new UiSynchronizationContext());
             callback(new ApplicationInitializationCallbackParams());
             Current.OnLaunched(new LaunchActivatedEventArgs());

@@ -33,11 +33,11 @@ namespace Stubs.Host
 
         public static Game Game { get; private set; }
         static readonly Queue<Action> _input = new Queue<Action>();
-        static readonly Action<int, TouchLocationState, Vector2, bool> _addTouch = typeof(TouchPanel)
+        static readonly Action<int, TouchLocationState, Vector2, bool> _addEvent = typeof(TouchPanel)
             .GetMethod("AddEvent", BindingFlags.NonPublic | BindingFlags.Static, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2), typeof(bool) })
             .CreateDelegate<Action<int, TouchLocationState, Vector2, bool>>();
         static MouseState _mouse;
-        static bool _backQueued, _backWas;
+        static bool _backQueued, _backWas, _xamlTouch;
         static IntPtr _pad;
         static int _padId = -1;
 
@@ -62,7 +62,7 @@ namespace Stubs.Host
             else for (;;) Step(1);
         }
 
-        public static void Touch(TouchLocationState state, float x, float y) => _input.Enqueue(() => _addTouch(1, state, new Vector2(x, y), false));
+        public static void Touch(TouchLocationState state, float x, float y) => _input.Enqueue(() => AddTouch(state, new Vector2(x, y)));
 
         public static void Back(bool down) => _input.Enqueue(() => _backQueued = down);
 
@@ -86,11 +86,11 @@ namespace Stubs.Host
             if (_input.Count > 0)
                 _input.Dequeue()();
             else if (mouse.LeftButton == ButtonState.Pressed && _mouse.LeftButton == ButtonState.Released)
-                _addTouch(1, TouchLocationState.Pressed, mouse.Position.ToVector2(), false);
+                AddTouch(TouchLocationState.Pressed, mouse.Position.ToVector2());
             else if (mouse.LeftButton == ButtonState.Pressed && mouse.Position != _mouse.Position)
-                _addTouch(1, TouchLocationState.Moved, mouse.Position.ToVector2(), false);
+                AddTouch(TouchLocationState.Moved, mouse.Position.ToVector2());
             else if (mouse.LeftButton == ButtonState.Released && _mouse.LeftButton == ButtonState.Pressed)
-                _addTouch(1, TouchLocationState.Released, mouse.Position.ToVector2(), false);
+                AddTouch(TouchLocationState.Released, mouse.Position.ToVector2());
             _mouse = mouse;
 
             // The phone reports Back once per press: the pad's Back reads Pressed in the frame the key goes down.
@@ -101,6 +101,13 @@ namespace Stubs.Host
             if (pressed) HardwareButtons.RaiseBackPressed();
 
             CoreDispatcher.Main.ProcessEvents(CoreProcessEventsOption.ProcessAllIfPresent);
+        }
+
+        // A finger that lands on a XAML element over the game (the ad banner, a popup) taps that element; the game does not see it.
+        static void AddTouch(TouchLocationState state, Vector2 at)
+        {
+            if (state == TouchLocationState.Pressed) _xamlTouch = Windows.UI.Xaml.UIElement.RaiseTapAt(new Windows.Foundation.Point(at.X, at.Y));
+            if (!_xamlTouch) _addEvent(1, state, at, false);
         }
 
         sealed class FramePump : GameComponent
