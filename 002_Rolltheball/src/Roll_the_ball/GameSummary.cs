@@ -256,6 +256,7 @@ namespace Roll_the_ball
                         case 1:
                             isButtonClicked = false;
                             isLevelComplete = false;
+                            GamePlay.isGameSummaryPage = false;
                             screenManager.setCurrentScreen(MainPage.Instance,false,false);
                             buttonClicked = -1;
                             break;

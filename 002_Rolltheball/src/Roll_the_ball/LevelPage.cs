@@ -257,8 +257,8 @@ namespace Roll_the_ball
             DrawLevel();
 
             spriteBatch.Draw(GamePlay.Instance._assets[7], Vector2((Device_Width - GamePlay.Instance._assets[7].Width) / 2, 0), Color.White);
-            spriteBatch.Draw(GamePlay.Instance._assets[7], Vector2((Device_Width - GamePlay.Instance._assets[7].Width) / 2, 675), null, Color.White, 0, Vector2(), 1.0f, SpriteEffects.FlipVertically, 0);
-            spriteBatch.Draw(GamePlay.Instance._assets[18], Vector2(30, 710), null, Color.White, 0, Vector2(), 1.0f, SpriteEffects.FlipHorizontally, 0);
+            spriteBatch.Draw(GamePlay.Instance._assets[7], Vector2((Device_Width - GamePlay.Instance._assets[7].Width) / 2, 675), null, Color.White, 0, Vector2(0, 0), 1.0f, SpriteEffects.FlipVertically, 0);
+            spriteBatch.Draw(GamePlay.Instance._assets[18], Vector2(30, 710), null, Color.White, 0, Vector2(0, 0), 1.0f, SpriteEffects.FlipHorizontally, 0);
 
             MainPage.Instance.DrawMultiLingualStringUsingFont(_worldString, Vector2((Device_Width - MainPage.Instance.GetMultiLingualStringLengthFont(_worldString, 0.7f)) / 2, 75), _temp, 0.7f);
 

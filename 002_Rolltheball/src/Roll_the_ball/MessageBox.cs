@@ -146,11 +146,11 @@ namespace Roll_the_ball
             spriteBatch.Draw(screenManager.blank, Rectangle(0, 0, Device_Width, Device_Height), Color.Black * 0.5f);//backGround
             if (isExitDialogue)
             {
-                spriteBatch.Draw(GamePlay.Instance._assets[22], Vector2((Device_Width - GamePlay.Instance._assets[22].Width) / 2, (Device_Height - GamePlay.Instance._assets[22].Height) / 2));////draw backGround box
+                spriteBatch.Draw(GamePlay.Instance._assets[22], Vector2((Device_Width - GamePlay.Instance._assets[22].Width) / 2, (Device_Height - GamePlay.Instance._assets[22].Height) / 2), Color.White);////draw backGround box
                 MainPage.Instance.DrawMultiLingualStringUsingFont("Really want to quit a game?", Vector2((Device_Width - MainPage.Instance.GetMultiLingualStringLengthFont("Really want to quit a game?", 0.27f)) / 2, 320), _temp, 0.27f);
-                spriteBatch.Draw(GamePlay.Instance._assets[21], Vector2((Device_Width - GamePlay.Instance._assets[21].Width) / 2, 380));////draw button box
+                spriteBatch.Draw(GamePlay.Instance._assets[21], Vector2((Device_Width - GamePlay.Instance._assets[21].Width) / 2, 380), Color.White);////draw button box
                 MainPage.Instance.DrawMultiLingualStringUsingFont("Yes", Vector2((Device_Width - MainPage.Instance.GetMultiLingualStringLengthFont("Yes", 0.37f)) / 2, 415), _temp, 0.37f);
-                spriteBatch.Draw(GamePlay.Instance._assets[21], Vector2((Device_Width - GamePlay.Instance._assets[21].Width) / 2, 460));////draw button box
+                spriteBatch.Draw(GamePlay.Instance._assets[21], Vector2((Device_Width - GamePlay.Instance._assets[21].Width) / 2, 460), Color.White);////draw button box
                 MainPage.Instance.DrawMultiLingualStringUsingFont("No", Vector2((Device_Width - MainPage.Instance.GetMultiLingualStringLengthFont("No", 0.37f)) / 2, 495), _temp, 0.37f);
             }
             else
