@@ -39,9 +39,12 @@ namespace Windows.UI.Xaml
             // A phone always has a language and region: en-US where the environment gives none (C locale).
             if (CultureInfo.CurrentUICulture.Name == "") CultureInfo.CurrentUICulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("en-US");
             if (CultureInfo.CurrentCulture.Name == "") CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("en-US");
+            // The app's own awaits resume on the UI thread; the caller's context comes back afterwards.
+            var caller = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new UiSynchronizationContext());
             callback(new ApplicationInitializationCallbackParams());
             Current.OnLaunched(new LaunchActivatedEventArgs());
+            SynchronizationContext.SetSynchronizationContext(caller);
         }
     }
 

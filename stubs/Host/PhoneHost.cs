@@ -58,6 +58,7 @@ namespace Stubs.Host
 
         internal static void Run()
         {
+            SynchronizationContext.SetSynchronizationContext(new UiSynchronizationContext());
             if (Game != null) Game.Run();
             else for (;;) Step(1);
         }
@@ -68,6 +69,7 @@ namespace Stubs.Host
 
         public static void Step(int frames)
         {
+            var caller = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new UiSynchronizationContext());
             if (Game != null) SDL_ShowWindow(Game.Window.Handle);
             for (int i = 0; i < frames; i++)
@@ -77,6 +79,7 @@ namespace Stubs.Host
                 platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(platform, null);
                 Game.RunOneFrame();
             }
+            SynchronizationContext.SetSynchronizationContext(caller);
         }
 
         // Once a frame on the game thread, before the game's own components update.

@@ -30,8 +30,10 @@ namespace Servers
         /// <summary>Each request as logged: method, full URL and, for a form post, the body.</summary>
         public readonly ConcurrentQueue<string> Requests = new ConcurrentQueue<string>();
 
+        /// <summary>The folder looked up before the default data folder; it may be changed while the server runs.</summary>
+        public string DataDir { get; set; }
+
         TcpListener listener;
-        string dataDir;
         readonly Dictionary<string, int> turns = new Dictionary<string, int>();
 
         static void Main(string[] args)
@@ -54,7 +56,7 @@ namespace Servers
         /// Files are looked up in dataDir first, then in the data folder beside this assembly.</summary>
         public int Start(int port, string certPath, string dataDir)
         {
-            this.dataDir = dataDir ?? DefaultData;
+            DataDir = dataDir ?? DefaultData;
             certificate ??= MakeCertificate();
             File.WriteAllText(certPath, certificate.ExportCertificatePem() + "\n");
             listener = new TcpListener(IPAddress.Loopback, port);
@@ -156,7 +158,7 @@ namespace Servers
 
         string Find(string relative)
         {
-            foreach (string dir in new[] { dataDir, DefaultData })
+            foreach (string dir in new[] { DataDir, DefaultData })
                 if (File.Exists(Path.Combine(dir, relative))) return Path.Combine(dir, relative);
             return null;
         }

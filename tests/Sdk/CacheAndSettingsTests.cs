@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Tests.Sdk
 {
+    [Collection("Host")]
     public class CacheAndSettingsTests
     {
         [Fact]
@@ -20,6 +21,8 @@ namespace Tests.Sdk
         [Fact]
         public void SettingsKeepTheInstallationAndTheClickedAdAcrossReads()
         {
+            // Settings stored by an older version: the reset starts a new installation.
+            SettingsManager.SaveSettings(new ControlSettings { InstallationId = Guid.NewGuid(), ControlVersion = "8.0.0.0", IsInstallationReported = true });
             var first = SettingsManager.GetSettings("8.1.0.0", true);
             Assert.Null(first.IsInstallationReported);
             first.ClickedAdId = 101;

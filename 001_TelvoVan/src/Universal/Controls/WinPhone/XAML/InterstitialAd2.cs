@@ -239,13 +239,13 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             if (_networkManager == null)
             {
                 _networkManager = new InterstitialNetworkManager();
-                // Installation info and OS version are filled in on a background task that is not
-                // awaited, so the first requests may be sent before these properties are set.
+                // Installation info and OS version are filled in on a background task, waited for
+                // here because every request reads them.
                 Task.Run(async () =>
                 {
                     _networkManager.InstallationInfo = await TelvoVanClient.LazyInstallationInfo;
                     _networkManager.OsVersion = await GetWindowsVersionAsync();
-                });
+                }).Wait();
                 _networkManager.AdLoaded += OnNetworkManagerAdLoaded;
                 _networkManager.AdLoadingError += OnAdLoadingError; ;
                 _networkManager.NoAd += OnNoAd;

@@ -16,12 +16,11 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML.Tracking
     public static class TelvoVanTrackingSDK
     {
         /// <summary>
-        /// Called by the app in OnLaunched: grants tracking and initialises the client, which reports
-        /// the installation once.
+        /// Called by the app in OnLaunched: initialises the client, which reports the installation
+        /// once. Consent for the banner's own report is the app's to give.
         /// </summary>
         public static void StartTracking(string appKey)
         {
-            TrackingConsent.State = TrackingConsentState.Granted;
             TelvoVanClient.Initialize(appKey);
         }
     }
