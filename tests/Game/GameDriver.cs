@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;
 using Roll_the_ball;
@@ -30,9 +29,7 @@ namespace Tests.Games
             _ = TestServers.Server;
             Console.SetOut(Output);
             DatabaseWasAbsent = !File.Exists(App.DB_PATH);
-            var outer = SynchronizationContext.Current;
             Application.Launch(p => new App());
-            SynchronizationContext.SetSynchronizationContext(outer);
             return Until(() => { if (Current != null && !Seen.Contains(Current)) Seen.Add(Current); return Current == MainPage.Instance; }, 300);
         });
 
@@ -51,14 +48,7 @@ namespace Tests.Games
             Wait(MainPage.Instance, () => Get<TweenAccesors.TweenObject>(MainPage.Instance, "_tween").Location.Y == 0);
         }
 
-        // The frames run with the phone's UI context on this thread; the test's own context is put back after them (xunit's
-        // continuations would otherwise wait for a frame that never comes).
-        public static void Step(int frames = 1)
-        {
-            var outer = SynchronizationContext.Current;
-            PhoneHost.Step(frames);
-            SynchronizationContext.SetSynchronizationContext(outer);
-        }
+        public static void Step(int frames = 1) => PhoneHost.Step(frames);
 
         public static bool Until(Func<bool> done, int frames = 600)
         {

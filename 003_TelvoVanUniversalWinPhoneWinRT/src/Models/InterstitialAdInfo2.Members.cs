@@ -25,14 +25,8 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Models
         }
     }
 
+    // Nothing reads the ad through its interface.
     internal interface IInterstitialAdInfoClass
     {
-        string MarketplaceAppId { get; set; }
-        string Url { get; set; }
-        string Hash { get; set; }
-        string SizedAdId { get; set; }
-        string UpdatedOn { get; set; }
-        string ImageURL { get; set; }
-        string Time { get; set; }
     }
 }

@@ -34,22 +34,8 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Models
         }
     }
 
+    // Nothing reads the ad through its interface.
     internal interface IAdInfoClass
     {
-        int TextAdId { get; set; }
-        int AdId { get; set; }
-        string Status { get; set; }
-        string AdType { get; set; }
-        string Line1 { get; set; }
-        string Line2 { get; set; }
-        string Line3 { get; set; }
-        string Line4 { get; set; }
-        string Url { get; set; }
-        string MarketplaceAppId { get; set; }
-        string ImageURL { get; set; }
-        string PhoneNumber { get; set; }
-        string Hash { get; set; }
-        string Time { get; set; }
-        bool ShowLogo { get; set; }
     }
 }
