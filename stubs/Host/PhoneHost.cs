@@ -21,9 +21,6 @@ namespace Stubs.Host
     {
         const string Sdl = "libSDL2-2.0.so.0";
         [DllImport(Sdl)] static extern int SDL_JoystickAttachVirtual(int type, int naxes, int nbuttons, int nhats);
-        [DllImport(Sdl)] static extern Guid SDL_JoystickGetDeviceGUID(int device);
-        [DllImport(Sdl)] static extern void SDL_JoystickGetGUIDString(Guid guid, byte[] text, int size);
-        [DllImport(Sdl)] static extern int SDL_GameControllerAddMapping(string mapping);
         [DllImport(Sdl)] static extern IntPtr SDL_JoystickOpen(int device);
         [DllImport(Sdl)] static extern int SDL_JoystickInstanceID(IntPtr joystick);
         [DllImport(Sdl)] static extern IntPtr SDL_JoystickFromInstanceID(int id);
@@ -41,17 +38,15 @@ namespace Stubs.Host
         static IntPtr _pad;
         static int _padId = -1;
 
-        // From XamlGame<T>.Create: the game runs with a virtual one-button pad whose button is the phone's Back
-        // (one pad while SDL stays initialised, so it stays PlayerIndex.One for a later game in the same process).
+        // From XamlGame<T>.Create: the game runs with a virtual game controller of five buttons, which SDL maps itself
+        // (a:b0, b:b1, x:b2, y:b3, back:b4); its Back button is the phone's Back. It connects at the next event pump.
+        // One pad while SDL stays initialised, so it stays PlayerIndex.One for a later game in the same process.
         internal static void Attach(Game game)
         {
             Game = game;
             game.Components.Add(new FramePump(game));
             if (SDL_JoystickFromInstanceID(_padId) != IntPtr.Zero) return;
-            int index = SDL_JoystickAttachVirtual(0, 0, 1, 0);
-            var guid = new byte[33];
-            SDL_JoystickGetGUIDString(SDL_JoystickGetDeviceGUID(index), guid, guid.Length);
-            SDL_GameControllerAddMapping(System.Text.Encoding.ASCII.GetString(guid, 0, 32) + ",Phone Back,back:b0,");
+            int index = SDL_JoystickAttachVirtual(1 /* game controller */, 0, 5, 0);
             _pad = SDL_JoystickOpen(index);
             _padId = SDL_JoystickInstanceID(_pad);
         }
@@ -100,7 +95,7 @@ namespace Stubs.Host
             bool back = _backQueued || Keyboard.GetState().IsKeyDown(Keys.Escape);
             bool pressed = back && !_backWas;
             _backWas = back;
-            if (_pad != IntPtr.Zero) { SDL_JoystickSetVirtualButton(_pad, 0, (byte)(pressed ? 1 : 0)); SDL_JoystickUpdate(); }
+            if (_pad != IntPtr.Zero) { SDL_JoystickSetVirtualButton(_pad, 4, (byte)(pressed ? 1 : 0)); SDL_JoystickUpdate(); }
             if (pressed) HardwareButtons.RaiseBackPressed();
 
             CoreDispatcher.Main.ProcessEvents(CoreProcessEventsOption.ProcessAllIfPresent);

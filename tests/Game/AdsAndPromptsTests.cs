@@ -207,11 +207,17 @@ namespace Tests.Games
             Back();
             Assert.Same(WatchAd.Instance, Current);
 
+            // Timer and music are read as the ad ends: one step may run several updates, and with them the game's restart of both.
+            bool timerDuringAd = true;
+            var musicDuringAd = MediaState.Playing;
+            EventHandler<VungleSDK.AdEndEventArgs> adEnd = (s, e) => { timerDuringAd = GamePage.Instance.Adtimer.IsEnabled; musicDuringAd = MediaPlayer.State; };
+            GamePage.Instance.sdkInstance.OnAdEnd += adEnd;
             PhoneHost.Touch(TouchLocationState.Pressed, 240, 535);
             PhoneHost.Touch(TouchLocationState.Released, 240, 535);
             Assert.True(Until(() => Printed().Contains("Vungle: playing ad"), 10));
-            Assert.False(GamePage.Instance.Adtimer.IsEnabled);
-            Assert.NotEqual(MediaState.Playing, MediaPlayer.State);
+            GamePage.Instance.sdkInstance.OnAdEnd -= adEnd;
+            Assert.False(timerDuringAd);
+            Assert.NotEqual(MediaState.Playing, musicDuringAd);
             Step();
             Assert.Same(Play, Current);
             Assert.True(GamePage.Instance.Adtimer.IsEnabled);
