@@ -154,24 +154,35 @@ namespace Tests.Sdk
             Assert.Contains(TestServers.Server.Requests, r => r.Contains("/LogAdClick?") && r.Contains("textAdId=102&"));
         }
 
+        // A first start in which the player taps a store ad: the installation flag and the saved click are both kept.
         [Fact]
         public void StartTrackingReportsTheInstallationOnceAcrossRestarts()
         {
             // A new installation: nothing reported yet.
             var settings = SettingsManager.GetSettings("8.1.0.0", false);
             settings.IsInstallationReported = null;
+            settings.ClickedAdId = null;
             SettingsManager.SaveSettings(settings);
-            string data = Data(Web101);
-            Launch(data);
-            Assert.True(StepUntil(() => SettingsManager.GetSettings("8.1.0.0", false).IsInstallationReported == true));
+            int loaded = 0;
+            string data = Data(Ad(102, "Text", "Store ad", "", "app-102"));
+            Launch(data, b => b.AdLoaded += (s, e) => loaded++);
+            Assert.True(StepUntil(() => loaded == 1 && SettingsManager.GetSettings("8.1.0.0", false).IsInstallationReported == true));
+            Assert.Equal(InitializationStatus.INITIALIZED, TelvoVanClient.Status);
+            Assert.Contains("Launcher: ms-windows-store:PDP?PFN=app-102", Tap(240, 750));
             StepFor(0.5);
             Assert.Equal(1, Requests("/LogInstallation"));
-            Assert.Equal(InitializationStatus.INITIALIZED, TelvoVanClient.Status);
+            Assert.True(SettingsManager.GetSettings("8.1.0.0", false).IsInstallationReported);
 
-            Launch(data);
-            Assert.True(StepUntil(() => Requests("/GetAd") == 1));
-            StepFor(0.5);
-            Assert.Equal(0, Requests("/LogInstallation"));
+            // Restarts: the click is reported once, then cleared; the installation is not reported again.
+            for (int start = 1; start <= 2; start++)
+            {
+                Launch(data);
+                Assert.True(StepUntil(() => Requests("/GetAd") == 1));
+                StepFor(0.5);
+                Assert.Equal(0, Requests("/LogInstallation"));
+                Assert.Equal(start == 1 ? 1 : 0, Requests("/LogAdClick"));
+                Assert.Null(SettingsManager.GetSettings("8.1.0.0", false).ClickedAdId);
+            }
         }
     }
 }

@@ -225,7 +225,10 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
                 return;
             }
 
-            _controlSettings = SettingsManager.GetSettings("8.1.0.0", ResetConfig);
+            // The banner works on TelvoVanClient's copy of the stored settings, since each save writes the whole record.
+            if (ResetConfig)
+                TelvoVanClient.AdControlSettings = SettingsManager.GetSettings("8.1.0.0", ResetConfig);
+            _controlSettings = TelvoVanClient.AdControlSettings;
             _networkManager.InstallationId = _controlSettings.InstallationId.ToString("N");
 
             DisplayInformation.GetForCurrentView().OrientationChanged += AdControl_OrientationChanged;

@@ -23,6 +23,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
                 // access.
                 return _adControlSettings != null ? _adControlSettings : _adControlSettings = SettingsManager.GetSettings(SettingsVersion, false);
             }
+            set { _adControlSettings = value; }
         }
 
         internal static String AppKey { get; set; }
