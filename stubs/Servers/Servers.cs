@@ -101,7 +101,9 @@ namespace Servers
                 TcpClient client;
                 try { client = await from.AcceptTcpClientAsync(); }
                 catch (Exception) { return; }
-                _ = Task.Run(() => Serve(client));
+                // Each connection has a thread of its own: its blocking reads must not hold the thread pool, which a test
+                // process's own HTTP clients share with the servers.
+                _ = Task.Factory.StartNew(() => Serve(client), TaskCreationOptions.LongRunning);
             }
         }
 
