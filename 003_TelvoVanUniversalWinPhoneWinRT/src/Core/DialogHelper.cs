@@ -25,6 +25,8 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Core
 		{
 			// A second call while a dialog is up returns null and shows nothing.
 			if (IsShowing) return null;
+			// Set before the work is queued, so a second call made before it runs is turned away too.
+			IsShowing = true;
 
 			// MessageDialog must be shown on the UI thread, so the work goes through the main view
 			// dispatcher.
@@ -32,9 +34,6 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Core
 				async () =>
 				{
 					string message = GetAdCoveredMessage(adCoveredState);
-					// IsShowing is set inside the dispatched work, so two calls made before either
-					// runs can both get through the check above.
-					IsShowing = true;
 
 					try
 					{
@@ -43,13 +42,12 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Core
 						// RunAsync finishes once this async lambda hits its first await, so the
 						// method returns before the dialog is closed.
 						await dlg.ShowAsync();
-						// If ShowAsync throws, the catch leaves IsShowing true and later dialogs
-						// are no longer shown.
-						IsShowing = false;
 					}
 					catch
 					{
 					}
+					// Cleared also when ShowAsync throws, so later dialogs are still shown.
+					IsShowing = false;
 				});
 
 			return null;

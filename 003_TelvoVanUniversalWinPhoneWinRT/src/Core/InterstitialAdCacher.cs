@@ -53,12 +53,14 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Core
 
         public static bool IsAdAvailable()
         {
-            if (_cachedAd == null)
+            // Read once: GetAd on another thread may clear the field meanwhile.
+            var cachedAd = _cachedAd;
+            if (cachedAd == null)
                 return false;
 
             // The fixed 120-second lifetime does not depend on the refreshInterval passed to
             // ValidInSeconds.
-            var validUntil = _cachedAd.CachedOn.AddSeconds(120);
+            var validUntil = cachedAd.CachedOn.AddSeconds(120);
 
             if (DateTimeOffset.Now.CompareTo(validUntil) >= 0)
                 return false;
