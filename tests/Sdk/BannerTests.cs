@@ -32,10 +32,16 @@ namespace Tests.Sdk
         public void TextAndImageAdsAreShownInTurnEveryRefreshInterval()
         {
             var loaded = new List<string>();
+            string clicked = null;
             var banner = Launch(Data(Web101, Ad(102, "Image", "", "http://www.advertiser.example/image", "", Image102)),
-                b => { b.RefreshInterval = 5; b.AdLoaded += (s, e) => loaded.Add(e.NewAd.Id); });
+                b => { b.RefreshInterval = 5; b.AdLoaded += (s, e) => loaded.Add(e.NewAd.Id); b.AdClick += (s, e) => clicked = e.Ad.ClickUrl; });
             Assert.True(StepUntil(() => loaded.Count == 1));
             Assert.Contains(Shown().OfType<TextBlock>(), t => t.Text == "Web ad");
+
+            // Away from the page and back: the banner goes on rotating.
+            var page = (Grid)banner.Parent;
+            page.Children.Remove(banner);
+            page.Children.Add(banner);
 
             // 5 s is raised to 20 s. Rather than wait 20 s, the cached ad is made 20 s older and the timer due now.
             var timer = Timer(banner, "_loadingTimer");
@@ -47,6 +53,11 @@ namespace Tests.Sdk
             Assert.DoesNotContain(Shown().OfType<TextBlock>(), t => t.Text == "Web ad");
             Assert.Contains(Shown().OfType<Image>(), i => i.ActualWidth == 480);
             Assert.Equal(TimeSpan.FromSeconds(20), timer.Interval);
+
+            // Once the transition is over, a tap opens the new ad's link.
+            StepFor(2.1);
+            Tap(240, 750);
+            Assert.Equal("http://www.advertiser.example/image", clicked);
         }
 
         [Fact]

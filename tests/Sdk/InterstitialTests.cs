@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading.Tasks;
 using Stubs.Host;
 using TelvoVan.Universal.Controls.WinPhone.XAML;
+using TelvoVan.Universal.WinPhone.WinRT.Core;
 using Xunit;
 using static Tests.Sdk.SdkApp;
 
@@ -16,9 +18,9 @@ namespace Tests.Sdk
         readonly List<string> loaded = new List<string>(), clicked = new List<string>();
         int closed;
 
-        InterstitialAd2 Initialised()
+        InterstitialAd2 Initialised(string data = null)
         {
-            Launch(Data("{\"Status\":\"noAd\"}"));
+            Launch(data ?? Data("{\"Status\":\"noAd\"}"));
             Assert.True(StepUntil(() => TelvoVanClient.Status == InitializationStatus.INITIALIZED));
             var ad = new InterstitialAd2("test-ad-unit");
             ad.AdLoaded += (s, e) => loaded.Add(e.NewAd.Id);
@@ -26,6 +28,18 @@ namespace Tests.Sdk
             ad.AdClosed += (s, e) => closed++;
             return ad;
         }
+
+        // A data folder whose interstitial GetAd.json serves these entries in turn.
+        static string Interstitials(params string[] getAd)
+        {
+            string dir = Data("{\"Status\":\"noAd\"}"), serve = Path.Combine(dir, "serve.ads-network.example", "ServeInt");
+            Directory.CreateDirectory(serve);
+            File.WriteAllText(Path.Combine(serve, "GetAd.json"), "[" + string.Join(",", getAd) + "]");
+            return dir;
+        }
+
+        static string S55(string image) =>
+            $"{{\"SizedAdId\":\"s-55\",\"ImageURL\":\"{image}\",\"Url\":\"http://www.advertiser.example/interstitial\",\"MarketplaceAppId\":\"\",\"Hash\":\"h55\",\"UpdatedOn\":\"2024-01-01T00:00:00\",\"Time\":\"1700000200\"}}";
 
         static T Await<T>(Task<T> task)
         {
@@ -63,6 +77,40 @@ namespace Tests.Sdk
             Assert.Equal("s-55", Await(ad.ShowAdAsync().AsTask()).Id);
             Close(ad.Close);
             Assert.Equal(0, Requests("/ServeInt/GetAd"));
+        }
+
+        // An ad whose image can't be downloaded is neither cached nor reported as loaded.
+        [Fact]
+        public void AdWhoseImageFailsIsNeitherCachedNorLoaded()
+        {
+            int errors = 0;
+            var ad = Initialised(Interstitials(S55("http://serve.ads-network.example/ServeInt/img/gone")));
+            ad.AdLoadingError += (s, e) => errors++;
+            Assert.Null(Await(ad.LoadAdAsync().AsTask()));
+            Assert.False(ad.IsFreshInterstitialAvailable);
+            Assert.Empty(loaded);
+            Assert.NotEqual(0, errors);
+        }
+
+        // A show that ended (shown from the network by ShowAdAsync, or failed in ShowAd) leaves nothing pending: the next
+        // LoadAd caches its ad and shows nothing.
+        [Fact]
+        public void LoadAfterAnEndedShowOnlyCaches()
+        {
+            string s55 = S55("http://serve.ads-network.example/ServeInt/img/s-55.jpg");
+            var ad = Initialised(Interstitials(s55, s55, "\"Wait\"", s55));
+            Assert.Equal("s-55", Await(ad.ShowAdAsync().AsTask()).Id);
+            Close(ad.Close);
+            ad.LoadAd();
+            Assert.True(StepUntil(() => ad.IsFreshInterstitialAvailable));
+            Assert.False(TelvoVanClient.IsInterstitialShowing);
+
+            InterstitialAdCacher.GetAd();
+            ad.ShowAd();
+            Assert.False(TelvoVanClient.IsInterstitialShowing);
+            ad.LoadAd();
+            Assert.True(StepUntil(() => ad.IsFreshInterstitialAvailable));
+            Assert.False(TelvoVanClient.IsInterstitialShowing);
         }
 
         // Shown from the network (ShowAd) and from the cache (ShowAdAsync): the impression is logged once, a second show does nothing.

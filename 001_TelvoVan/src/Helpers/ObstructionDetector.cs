@@ -95,9 +95,10 @@ namespace TelvoVan.Helpers
         private static FrameworkElement GetRootCoveringElement(UIElement rootContent, FrameworkElement target, DependencyObject culpritElement)
         {
             var traversedCulprit = culpritElement;
-            while (IsElementOnTop(rootContent, target, (FrameworkElement)VisualTreeHelper.GetParent(traversedCulprit)))
+            // The climb ends at the visual root or at an ancestor that is not a FrameworkElement.
+            while (VisualTreeHelper.GetParent(traversedCulprit) is FrameworkElement parent && IsElementOnTop(rootContent, target, parent))
             {
-                traversedCulprit = VisualTreeHelper.GetParent(traversedCulprit);
+                traversedCulprit = parent;
             }
 
             return (FrameworkElement)traversedCulprit;

@@ -295,10 +295,12 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
 
         /// <summary>
         /// Stopping the timers ends rotation and impression checks while off the page; the
-        /// orientation handler stays attached.
+        /// orientation handler is detached, as OnLoaded attaches it again.
         /// </summary>
         private void OnUnloaded(object sender, RoutedEventArgs e)
         {
+            DisplayInformation.GetForCurrentView().OrientationChanged -= AdControl_OrientationChanged;
+
             if (_loadingTimer != null && _loadingTimer.IsEnabled)
             {
                 _loadingTimer.Stop();
@@ -361,6 +363,13 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
         {
             base.OnApplyTemplate();
 
+            // Created first: an ad shown from the cache below starts it before this method ends.
+            _animationClickTimer = new DispatcherTimer
+            {
+                Interval = TimeSpan.FromSeconds(2)
+            };
+            _animationClickTimer.Tick += OnAnimationClickTimerTick;
+
             if (_networkManager != null)
             {
                 _networkManager.OsVersion = await GetWindowsVersionAsync();
@@ -380,12 +389,6 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
 
             SetInDesignerTexts();
             ChangeSize(AdSize);
-
-            _animationClickTimer = new DispatcherTimer
-            {
-                Interval = TimeSpan.FromSeconds(2)
-            };
-            _animationClickTimer.Tick += OnAnimationClickTimerTick;
         }
 
         private async Task SetLogoImage()

@@ -119,7 +119,8 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             using (Windows.Storage.Streams.DataWriter dw = new Windows.Storage.Streams.DataWriter(stream))
             {
                 dw.WriteBytes(data);
-                dw.StoreAsync().GetResults();
+                // The store may still be running when StoreAsync returns, so it is waited for.
+                dw.StoreAsync().AsTask().Wait();
                 // Rewinds to the start; after writing, the position is at the end and SetSource
                 // would read nothing.
                 stream.Seek(0);

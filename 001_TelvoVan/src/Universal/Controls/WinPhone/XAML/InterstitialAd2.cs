@@ -149,6 +149,8 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
         private void OnAdLoadingError(Exception error)
         {
             TelvoVanClient.IsInterstitialShowing = false;
+            // A show that failed is not left pending for the next load.
+            _needToShow = false;
             AdLoadingError?.Invoke(this, new InterstitialAdLoadingErrorEventArgs(error));
         }
 
@@ -371,8 +373,13 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             }
 
             var imageBytes = await _networkManager.LoadAdImageAsync(newAd) as byte[];
-            // Unlike the event-driven path, the bytes and bitmap are not checked for null here, so
-            // a failed download can still be cached and reported as loaded.
+            // As in the event-driven path, an ad whose image failed to download is neither cached
+            // nor reported as loaded.
+            if (imageBytes == null)
+            {
+                OnAdLoadingError(new Exception("Failed to load an ad"));
+                return null;
+            }
             var newBmp = BitmapImageHelper.CreateBitmapImage(imageBytes);
             InterstitialAdCacher.Cache(newAd, newBmp);
             OnAdLoaded(newAd);
@@ -522,8 +529,9 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
         {
             //Small delay to avoid mistaten taps
             _delayTimer.Start();
-            // Added on every show and removed once in AfterClose; the handler marks the back press
-            // handled and closes the popup.
+            // Attached once however often the popup is shown, and removed in AfterClose; the handler
+            // marks the back press handled and closes the popup.
+            HardwareButtons.BackPressed -= HardwareButtons_BackPressed;
             HardwareButtons.BackPressed += HardwareButtons_BackPressed;
             ConfigurePopup(bitmapAvailable);
             _popup.IsOpen = true;

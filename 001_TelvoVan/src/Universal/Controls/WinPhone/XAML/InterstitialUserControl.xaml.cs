@@ -145,7 +145,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML {
             // Tolerance for comparing the occluded rectangle's edges against zero.
             const float eps = .1f;
             var rect = statusBar.OccludedRect;
-            return Math.Abs(rect.Left) > eps || Math.Abs(rect.Right) < eps || Math.Abs(rect.Bottom) < eps || Math.Abs(rect.Top) < eps;
+            return Math.Abs(rect.Left) > eps || Math.Abs(rect.Right) > eps || Math.Abs(rect.Bottom) > eps || Math.Abs(rect.Top) > eps;
         }
     }
 }
