@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Http;
 using System.Reflection;
 using System.Threading;
 using Candy_Frenzy_2_WP81;
@@ -193,6 +195,53 @@ namespace Tests.Games
             Assert.False(ad.Is_show_ad);
             Assert.Contains("Launcher: http://www.games.example/Download.aspx?game=" + ad.Game_name + "\n", Printed());
             Assert.Equal("1", new DatabaseHelperClass().ReadOtherInformation()[0].Language);
+        }
+
+        [Fact]
+        public void FullScreenPromotion_TakesEachNameOfItsListAndOutlastsAnUnreachableServer()
+        {
+            var ad = ScreenManager._fullScreenAds;
+            string data = Directory.CreateTempSubdirectory().FullName;
+            string list = Path.Combine(data, "ads.example", "Interstitial", "Roll_the_ball.txt");
+            Directory.CreateDirectory(Path.GetDirectoryName(list));
+            TestServers.Server.DataDir = data;
+            var proxy = HttpClient.DefaultProxy;
+            // A request falls due: the list when there is none, else the next name's image.
+            void Due() => OnUi(() => ad.Update(PhoneHost.Game.GraphicsDevice, new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(31))));
+            try
+            {
+                // One name without '#'; then two names beside an empty and a one-character piece, taken in turn.
+                foreach (var (names, images) in new[] { ("Solo Game", new[] { "Solo Game" }), ("Ab#x##Cd#", new[] { "Cd", "Ab" }) })
+                {
+                    File.WriteAllText(list, names);
+                    Set(ad, "_download_game_names", null);
+                    Due();
+                    Await(() => Get<string[]>(ad, "_download_game_names") != null, "list");
+                    foreach (string image in images)
+                    {
+                        ad.Is_ad_loaded = false;
+                        Due();
+                        Await(() => ad.Is_ad_loaded, "image");
+                        Assert.Equal(image, ad.Game_name);
+                    }
+                }
+
+                // No server reachable (a proxy port where nothing listens): the list, then an image, is missed and the game goes on.
+                void Missed() { Due(); for (var clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 1;) Step(); }
+                HttpClient.DefaultProxy = new WebProxy("127.0.0.1", 1);
+                Set(ad, "_download_game_names", null);
+                Missed();
+                Assert.Null(Get<string[]>(ad, "_download_game_names"));
+                Set(ad, "_download_game_names", new[] { "Ab" });
+                ad.Is_ad_loaded = false;
+                Missed();
+                Assert.False(ad.Is_ad_loaded);
+            }
+            finally
+            {
+                TestServers.Server.DataDir = Servers.ProxyServer.DefaultData;
+                HttpClient.DefaultProxy = proxy;
+            }
         }
 
         [Fact]

@@ -131,16 +131,24 @@ namespace Roll_the_ball.Class_Files
                 con += ".jpg";
 
                 string Final_url = "http://ads.example/Interstitial/" + con;
-                using (HttpClient client = new HttpClient())
+                // Offline, or the server refused or timed out: the next name is tried at the next due
+                // request.
+                try
                 {
-                    using (HttpResponseMessage response = await client.GetAsync(Final_url))
+                    using (HttpClient client = new HttpClient())
                     {
-                        if (response.IsSuccessStatusCode)
+                        using (HttpResponseMessage response = await client.GetAsync(Final_url))
                         {
-                            DownloadContent(response.Content, _graphicsDevice);
+                            if (response.IsSuccessStatusCode)
+                            {
+                                DownloadContent(response.Content, _graphicsDevice);
 
+                            }
                         }
                     }
+                }
+                catch (Exception)
+                {
                 }
 
             }
@@ -168,18 +176,26 @@ namespace Roll_the_ball.Class_Files
 
             string pic_name = ScreenManager.Game_Name;
             string Final_url = "http://ads.example/Interstitial/" + pic_name.Replace(" ", "_") + ".txt";
-            using (HttpClient client = new HttpClient())
+            // Offline, or the server refused or timed out: the list is asked for again at the next
+            // due request.
+            try
             {
-                using (HttpResponseMessage response = await client.GetAsync(Final_url))
+                using (HttpClient client = new HttpClient())
                 {
-                    if (response.IsSuccessStatusCode)
+                    using (HttpResponseMessage response = await client.GetAsync(Final_url))
                     {
-                        // A list was found, so later checks drop to every 30 seconds.
-                        max_counter = 30;
-                        DownloadTxt(response.Content);
+                        if (response.IsSuccessStatusCode)
+                        {
+                            // A list was found, so later checks drop to every 30 seconds.
+                            max_counter = 30;
+                            DownloadTxt(response.Content);
 
+                        }
                     }
                 }
+            }
+            catch (Exception)
+            {
             }
         }
         private async void DownloadTxt(HttpContent _content)
@@ -190,12 +206,16 @@ namespace Roll_the_ball.Class_Files
             if (finalResult != null && finalResult != "")
             {
                 string[] _list = finalResult.Split('#');
-                // Split on '#' with the last piece dropped, e.g. "a#b#" gives a and b; pieces
-                // shorter than two characters stay null.
-                _download_game_names = new string[_list.Length-1];
+                // Split on '#' with the last piece dropped, e.g. "a#b#" gives a and b, while a text
+                // without '#' is one name; pieces shorter than two characters are left out, and a
+                // list left with no name is not kept, so the list is asked for again.
+                _download_game_names = new string[Math.Max(_list.Length - 1, 1)];
                 for (int i = 0; i < _list.Length && i < _download_game_names.Length; i++)
                     if (_list[i].Length >= 2)
                     _download_game_names[i] = _list[i];
+                _download_game_names = Array.FindAll(_download_game_names, name => name != null);
+                if (_download_game_names.Length == 0)
+                    _download_game_names = null;
 
             }
         
