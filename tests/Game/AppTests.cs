@@ -93,6 +93,25 @@ namespace Tests.Games
         }
 
         [Fact]
+        public void LongTextIsLaidOutInLinesBrokenAtASpaceElseCutAtTheLineEnd()
+        {
+            Menu();
+            var texts = MainPage.Instance.wordsList;
+            var starts = new List<int>();
+            try
+            {
+                // Ten letters a line; the "\\n" of the texts parts the lines.
+                MainPage.Instance.wordsList = new List<string> { "  Hi\\n   \\none two three four\\nabcdefghijklmnopqrstuvwxy" };
+                ScreenManager.AutoAdjustmentOfText(0, (int)(GameScreen.gameFont.MeasureString("s").X * 10.5f), 1, ref starts);
+                Assert.Equal(new[] { "Hi", "", "one two", "three four", "abcdefghij", "klmnopqrst", "uvwxy" }, MainPage.Instance.wordsList);
+            }
+            finally
+            {
+                MainPage.Instance.wordsList = texts;
+            }
+        }
+
+        [Fact]
         public void BackOnTheMenuAsksToQuitNoStaysYesExits()
         {
             Menu();

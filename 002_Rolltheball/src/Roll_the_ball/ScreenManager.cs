@@ -785,6 +785,7 @@ namespace Roll_the_ball     // The namespace change for each Project
             for (int i = 0; i < workingStringList17.Count; i++)
             {
                 letterpos = workingStringList17[i].Length - 1;
+                Index_count = 0;
                 // An empty segment is added unchanged. This keeps blank lines and avoids indexing
                 // into an empty string below.
                 if (letterpos < 0)
@@ -795,22 +796,17 @@ namespace Roll_the_ball     // The namespace change for each Project
                 else
                 {
                     // Trims trailing spaces and non-breaking spaces (char 160) by moving letterpos
-                    // back. Index_count is not reset per segment, so leading-space skipping
-                    // carries over from the previous segment.
-                    while (workingStringList17[i][letterpos] == ' ' || workingStringList17[i][letterpos] == (char)160)
+                    // back, then skips leading ones; a segment of spaces only leaves an empty line.
+                    while (letterpos >= 0 && (workingStringList17[i][letterpos] == ' ' || workingStringList17[i][letterpos] == (char)160))
                     {
                         letterpos--;
                     }
-                    while (workingStringList17[i][Index_count] == ' ' || workingStringList17[i][Index_count] == (char)160)
+                    while (Index_count <= letterpos && (workingStringList17[i][Index_count] == ' ' || workingStringList17[i][Index_count] == (char)160))
                     {
                         Index_count++;
                     }
-                    // Index_count is used as a one-based start in the Substring below, so zero is
-                    // bumped to one.
-                    if (Index_count == 0)
-                        Index_count++;
-                    if (letterpos == workingStringList17[i].Length - 1)
-                        letterpos--;
+                    // Index_count is used as a one-based start in the Substring below.
+                    Index_count++;
                     temp = workingStringList17[i].Substring(Index_count - 1, (letterpos + 1 - (Index_count - 1)));
                 }
 
@@ -825,11 +821,13 @@ namespace Roll_the_ball     // The namespace change for each Project
 
                 // Scans backward from the line limit to the nearest space or punctuation mark,
                 // then emits the text up to it. The break character starts the next chunk, except
-                // that spaces are skipped.
+                // that spaces are skipped. With none in the line, the line is cut at the limit.
                 while (buttonNoOfLetters < temp.Length)
                 {
-                    if (temp.Substring(noOfLetersInLastLine + buttonNoOfLetters, 1) == " " || temp.Substring(noOfLetersInLastLine + buttonNoOfLetters, 1) == "." || temp.Substring(noOfLetersInLastLine + buttonNoOfLetters, 1) == "," || temp.Substring(noOfLetersInLastLine + buttonNoOfLetters, 1) == "!" || temp.Substring(noOfLetersInLastLine + buttonNoOfLetters, 1) == "?")
+                    if (noOfLetersInLastLine == 0 || temp.Substring(noOfLetersInLastLine + buttonNoOfLetters, 1) == " " || temp.Substring(noOfLetersInLastLine + buttonNoOfLetters, 1) == "." || temp.Substring(noOfLetersInLastLine + buttonNoOfLetters, 1) == "," || temp.Substring(noOfLetersInLastLine + buttonNoOfLetters, 1) == "!" || temp.Substring(noOfLetersInLastLine + buttonNoOfLetters, 1) == "?")
                     {
+                        if (noOfLetersInLastLine == 0)
+                            noOfLetersInLastLine = maxLetterCountInOneLine;
                         updateableGameScreen.wordsList.Add(temp.Substring(buttonNoOfLetters, noOfLetersInLastLine));
                         while (temp.Substring(noOfLetersInLastLine + buttonNoOfLetters, 1) == " ")
                         {
