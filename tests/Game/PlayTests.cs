@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using Candy_Frenzy_2_WP81;
+using Microsoft.Xna.Framework;
 using Roll_the_ball;
 using SQLite;
 using Xunit;
@@ -231,6 +232,18 @@ namespace Tests.Games
             Assert.Equal(stars, Play.starCount);
             Assert.Equal(stars, Stored("Classic", 4).Star);
             Menu();
+        }
+
+        [Fact]
+        public void TintTweenOfAHalfTransparentSpriteRunsFromItsTintAndKeepsItsAlpha()
+        {
+            Menu();
+            var sprite = new TweenAccesors.TweenTexture2D(Screens.blank, Vector2.Zero, Vector2.One, 0, new Color(200, 100, 50));
+            sprite.setTransparency(0.5f);
+            var tweens = new TweenEngine.TweenManager();
+            TweenEngine.Tween.to(sprite, 6, 1f).target(100, 50, 0).ease(TweenEngine.TweenEquations.easeNone).start(tweens);   // TINT
+            tweens.update(0.5f);
+            Assert.Equal(new Color(150, 75, 25) * 0.5f, sprite.getColor());
         }
 
         [Fact]

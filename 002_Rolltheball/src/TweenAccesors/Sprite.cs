@@ -15,7 +15,7 @@ namespace TweenAccesors
         public Texture2D _image;
         Vector2 _scale;
         float rotation;
-        Color _color;
+        public Color _color;
         float transparency;
         public string _imageName;
         public Vector2 _imageCenter;
@@ -206,9 +206,10 @@ namespace TweenAccesors
                     return 1;
 
                 case TINT:
-                    returnValues[0] = target.getColor().R;
-                    returnValues[1] = target.getColor().G;
-                    returnValues[2] = target.getColor().B;
+                    // The stored tint, not the colour scaled by transparency that getColor gives.
+                    returnValues[0] = target._color.R;
+                    returnValues[1] = target._color.G;
+                    returnValues[2] = target._color.B;
                     return 3;
 
                 // -1 marks a tween type this accessor does not handle.
@@ -244,11 +245,11 @@ namespace TweenAccesors
                     break;
 
                 case TINT:
-                    Color color = target.getColor();
+                    Color color = target._color;
                     color.R = (byte)newValues[0];
                     color.G = (byte)newValues[1];
                     color.B = (byte)newValues[2];
-                    color.A = target.getColor().A;
+                    color.A = target._color.A;
                     target.setColor(color);
                     break;
 
