@@ -72,7 +72,8 @@ namespace Roll_the_ball
             // Any failure, not only a missing file, counts as absent.
             try
             {
-                var store = await ApplicationData.Current.LocalFolder.GetFileAsync(fileName);
+                // The constructor waits for this on the UI thread, so the rest must not need that thread.
+                var store = await ApplicationData.Current.LocalFolder.GetFileAsync(fileName).AsTask().ConfigureAwait(false);
                 return true;
             }
             catch
