@@ -194,7 +194,7 @@ namespace Roll_the_ball     // The namespace change for each Project
             int textureHeight = spriteSheetReader.ReadInt32();
             int mipLevels = spriteSheetReader.ReadInt32();
 
-            int expectedMipLevels = mipLevels;
+            int expectedMipLevels = 1;
 
             // The texture is always created as Color without mipmaps, whatever surface format the
             // file stores. The pixel data must therefore already be 4 bytes per pixel.
@@ -202,7 +202,7 @@ namespace Roll_the_ball     // The namespace change for each Project
 
 
             // Every level's bytes are read so the stream stays aligned. Only levels below
-            // expectedMipLevels are uploaded.
+            // expectedMipLevels are uploaded: level 0, the one level of the texture.
             for (int level = 0; level < mipLevels; level++)
             {
                 int dataSize = spriteSheetReader.ReadInt32();
