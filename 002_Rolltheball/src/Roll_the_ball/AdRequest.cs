@@ -70,7 +70,7 @@ namespace Roll_the_ball
                     string levelNumber = "" + MainPage.LevelNumber[0] + "." + MainPage.LevelNumber[1] + "." + MainPage.LevelNumber[2] + "." + MainPage.LevelNumber[3] + "." + MainPage.LevelNumber[4];
                     Url = "http://www.puzzlehub.example/CheckNewVersionUpdate.aspx?game=" + ScreenManager.Game_Name + "&level=" + levelNumber;
                     request = System.Net.WebRequest.Create(Url) as HttpWebRequest;
-                    request.BeginGetResponse(AfterRequestVersion, null);
+                    request.BeginGetResponse(AfterRequestVersion, request);
                 }
                 GeneratePromotinal_Banner();
             }
@@ -105,7 +105,8 @@ namespace Roll_the_ball
             try
             {
 
-                response = request.EndGetResponse(result);
+                // Ended on the request it answers, which a later check may have replaced in the field.
+                response = ((HttpWebRequest)result.AsyncState).EndGetResponse(result);
                 using (StreamReader ResponseReader = new StreamReader(response.GetResponseStream()))
                 {
                     resultString = ResponseReader.ReadToEnd();
