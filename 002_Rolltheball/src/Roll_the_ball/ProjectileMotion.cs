@@ -50,12 +50,12 @@ namespace Roll_the_ball
         /// </summary>
         public int getX(double time)
         {
-            return Convert.ToInt16(vel * Math.Cos(angle) * time);
+            return Convert.ToInt16(vel * Math.Cos(theta1) * time);
         }
         public int getY(double time)
         {
             return Convert.ToInt16(vel *
-                Math.Sin(angle) * time)
+                Math.Sin(theta1) * time)
                 -
                 Convert.ToInt16(g * Math.Pow(time, 2) / 2);
         }

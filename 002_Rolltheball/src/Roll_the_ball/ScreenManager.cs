@@ -729,8 +729,8 @@ namespace Roll_the_ball     // The namespace change for each Project
                     // New scaling = old scaling * (original width per letter / measured width per
                     // letter). For example, scaling 1, 10 letters, 300 px measured and a 200 px
                     // button give 1 * (20 / 30) = 0.67.
-                    float currentConstantValue = maxLength / updateableGameScreen.wordsList[maxStringIndex].Length;
-                    float orginalConstantValue = originalButtonWidth / updateableGameScreen.wordsList[maxStringIndex].Length;
+                    float currentConstantValue = (float)maxLength / updateableGameScreen.wordsList[maxStringIndex].Length;
+                    float orginalConstantValue = (float)originalButtonWidth / updateableGameScreen.wordsList[maxStringIndex].Length;
                     New_Text_Scaling = (updateableGameScreen.Text_Scaling / currentConstantValue) * orginalConstantValue;
 
                     if (New_Text_Scaling > TextScaling_Limit)

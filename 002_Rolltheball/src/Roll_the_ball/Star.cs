@@ -31,6 +31,9 @@ namespace Roll_the_ball
         public void Start()
         {
             isUpdate = true;
+            // With no delay the scale tween starts here; Movement starts it as the count reaches a delay.
+            if (maxDelay == 0)
+                GamePlay.Instance.UpdateStar(_star, _FinalScale);
         }
         public void Movement()
         {
