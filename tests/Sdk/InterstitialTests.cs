@@ -30,13 +30,8 @@ namespace Tests.Sdk
         }
 
         // A data folder whose interstitial GetAd.json serves these entries in turn.
-        static string Interstitials(params string[] getAd)
-        {
-            string dir = Data("{\"Status\":\"noAd\"}"), serve = Path.Combine(dir, "serve.ads-network.example", "ServeInt");
-            Directory.CreateDirectory(serve);
-            File.WriteAllText(Path.Combine(serve, "GetAd.json"), "[" + string.Join(",", getAd) + "]");
-            return dir;
-        }
+        static string Interstitials(params string[] getAd) =>
+            Serve(Data("{\"Status\":\"noAd\"}"), Path.Combine("serve.ads-network.example", "ServeInt"), getAd);
 
         static string S55(string image) =>
             $"{{\"SizedAdId\":\"s-55\",\"ImageURL\":\"{image}\",\"Url\":\"http://www.advertiser.example/interstitial\",\"MarketplaceAppId\":\"\",\"Hash\":\"h55\",\"UpdatedOn\":\"2024-01-01T00:00:00\",\"Time\":\"1700000200\"}}";

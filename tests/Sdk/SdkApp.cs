@@ -50,9 +50,13 @@ namespace Tests.Sdk
         }
 
         // A data folder whose banner GetAd.json serves these entries in turn.
-        public static string Data(params string[] getAd)
+        public static string Data(params string[] getAd) =>
+            Serve(Directory.CreateTempSubdirectory().FullName, Path.Combine("su-x.adserver.example", "Serve2"), getAd);
+
+        // Makes the GetAd.json of the server path in the data folder serve these entries in turn; returns the folder.
+        public static string Serve(string dir, string path, params string[] getAd)
         {
-            string dir = Directory.CreateTempSubdirectory().FullName, serve = Path.Combine(dir, "su-x.adserver.example", "Serve2");
+            string serve = Path.Combine(dir, path);
             Directory.CreateDirectory(serve);
             File.WriteAllText(Path.Combine(serve, "GetAd.json"), "[" + string.Join(",", getAd) + "]");
             return dir;
