@@ -119,19 +119,19 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
         /// Application key from TelvoVan for given Application
         /// </summary>
         internal static readonly DependencyProperty AppKeyProperty =
-            DependencyProperty.Register("AppKey", typeof(string), typeof(AdControl), new PropertyMetadata((string)"", OnNetworkPropertyChanged));
+            DependencyProperty.Register("AppKey", typeof(string), typeof(AdControl), new PropertyMetadata("", OnNetworkPropertyChanged));
 
         /// <summary>
         /// Advertisement placement unit id from TelvoVan for given Advertising placement
         /// </summary>
         internal static readonly DependencyProperty AdUnitIdProperty =
-            DependencyProperty.Register("AdUnitId", typeof(string), typeof(AdControl), new PropertyMetadata((string)"0", OnNetworkPropertyChanged));
+            DependencyProperty.Register("AdUnitId", typeof(string), typeof(AdControl), new PropertyMetadata("0", OnNetworkPropertyChanged));
 
         /// <summary>
         /// Application id from TelvoVan for given Application
         /// </summary>
         internal static readonly DependencyProperty AppIdProperty =
-            DependencyProperty.Register("AppId", typeof(string), typeof(AdControl), new PropertyMetadata((string)"0", OnNetworkPropertyChanged));
+            DependencyProperty.Register("AppId", typeof(string), typeof(AdControl), new PropertyMetadata("0", OnNetworkPropertyChanged));
 
         /// <summary>
         /// Causes test ads to be served. Good during development. Do not use in production.
@@ -141,7 +141,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
 
 
         internal static readonly DependencyProperty RefreshIntervalProperty =
-             DependencyProperty.Register("RefreshInterval", typeof(int), typeof(AdControl), new PropertyMetadata((int)60, OnRefreshIntervalChanged));
+             DependencyProperty.Register("RefreshInterval", typeof(int), typeof(AdControl), new PropertyMetadata(60, OnRefreshIntervalChanged));
 
         public bool CollapseOnError
         {
