@@ -52,8 +52,8 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML {
 
             // Scale each side to five-sixths of the space left after the status bar. For example,
             // a 480-wide portrait screen gives a 400-wide grid.
-            controlSize.Width = dimension.Width * (double).8333333333333334;
-            controlSize.Height = dimension.Height * (double) .8333333333333334;
+            controlSize.Width = dimension.Width * .8333333333333334;
+            controlSize.Height = dimension.Height * .8333333333333334;
             // Split the leftover space evenly on both sides and add it to any status-bar inset
             // already set. For example, in portrait, 800 high with a 32-high bar leaves 768. The
             // grid is then 640 high, with a top margin of 32+64=96 and a bottom margin of 64.
