@@ -104,9 +104,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
         {
             // Format "N" gives 32 hex digits without hyphens.
             var id = AdControlSettings.InstallationId.ToString("N");
-            var sInfo = await SettingsManager.GetInstallationInfo(id, DevPlatform, ControlVersion);
-
-            return sInfo;
+            return await SettingsManager.GetInstallationInfo(id, DevPlatform, ControlVersion);
         });
     }
 
