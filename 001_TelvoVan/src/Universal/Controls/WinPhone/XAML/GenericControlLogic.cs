@@ -84,14 +84,14 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
             if (networkManager.screenInformation != null)
                 return;
 
-            var resolutionWidth = Windows.UI.Xaml.Window.Current.Bounds;
+            var bounds = Windows.UI.Xaml.Window.Current.Bounds;
             var scaleFactor = Windows.Graphics.Display.DisplayInformation.GetForCurrentView().RawPixelsPerViewPixel;
             var sInfo = new ScreenInformation
             {
-                Diagonal = ScreenHelper.GetDiagonal(resolutionWidth, scaleFactor),
+                Diagonal = ScreenHelper.GetDiagonal(bounds, scaleFactor),
                 DPI = ScreenHelper.GetDPI(),
-                Width = ScreenHelper.GetWidth(resolutionWidth, scaleFactor),
-                Height = ScreenHelper.GetHeight(resolutionWidth, scaleFactor),
+                Width = ScreenHelper.GetWidth(bounds, scaleFactor),
+                Height = ScreenHelper.GetHeight(bounds, scaleFactor),
                 ResolutionScale = (Int32)Windows.Graphics.Display.DisplayInformation.GetForCurrentView().ResolutionScale,
             };
             networkManager.screenInformation = sInfo;
