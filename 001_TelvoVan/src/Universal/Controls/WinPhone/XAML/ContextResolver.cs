@@ -10,7 +10,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
 {
     internal class GraphElem
     {
-        public DependencyObject obj { get; set; }
+        public DependencyObject element { get; set; }
         public Boolean visited { get; set; }
     }
 
@@ -53,7 +53,7 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
         {
             Panel rootElement = GetRootElement(targetElement);
             List<GraphElem> stack = new List<GraphElem>();
-            stack.Add(new GraphElem { obj = rootElement, visited = false });
+            stack.Add(new GraphElem { element = rootElement, visited = false });
             for (int i = 0; i < stack.Count(); i++)
             {
                 GraphElem current = stack[i];
@@ -61,13 +61,13 @@ namespace TelvoVan.Universal.Controls.WinPhone.XAML
                 // read here.
                 if (!current.visited)
                 {
-                    if (current.obj is Panel)
+                    if (current.element is Panel)
                     {
-                        foreach (DependencyObject child in (current.obj as Panel).Children)
+                        foreach (DependencyObject child in (current.element as Panel).Children)
                         {
                             if (child is SwapChainPanel)
                                 return true;
-                            stack.Add(new GraphElem { obj = child, visited = false });
+                            stack.Add(new GraphElem { element = child, visited = false });
                         }
                     }
                     current.visited = true;
