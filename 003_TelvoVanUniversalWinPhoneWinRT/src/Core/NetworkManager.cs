@@ -397,8 +397,7 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Core
             {
                 // The body is read as bytes so that its length can be checked before JSON
                 // deserialization.
-                var result = await cli.GetByteArrayAsync(GetAdRequestUri(AppKey, contextType));
-                var localData = result;
+                var localData = await cli.GetByteArrayAsync(GetAdRequestUri(AppKey, contextType));
                 var ser = new DataContractJsonSerializer(typeof(TextAdInfo));
                 // IsLoadingAd is cleared as soon as the body arrives, before parsing. It is
                 // therefore already false when any of the events below fire, and the catch clears
@@ -483,8 +482,7 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Core
             var cli = new HttpClient();
             try
             {
-                var result = await cli.GetByteArrayAsync(ad.ImageURL);
-                var localData = result;
+                var localData = await cli.GetByteArrayAsync(ad.ImageURL);
                 OnImageLoaded(localData);
             }
             catch (Exception ex)
