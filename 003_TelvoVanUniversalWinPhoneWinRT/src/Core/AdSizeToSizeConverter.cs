@@ -55,13 +55,13 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Core
                         // Example: width 400 gives height 66.67, logo height 10.66*66.67/80 = 8.88
                         // and width 15.66*400/480 = 13.05.
                         newSize.Height = newSize.Width/6;
-                        newSize.Height = 10.65999984741211*newSize.Height/80.0;
-                        newSize.Width = 15.65999984741211*newSize.Width/480.0;
+                        newSize.Height = 10.66f*newSize.Height/80.0;
+                        newSize.Width = 15.66f*newSize.Width/480.0;
                     }
                     else
                     {
                         // Fixed logo size used when the banner is 300x50.
-                        newSize.Width = 9.791250228881836;
+                        newSize.Width = 9.79125f;
                         newSize.Height = 6.6625;
                     }
                     break;
