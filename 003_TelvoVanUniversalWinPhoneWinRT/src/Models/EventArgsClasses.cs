@@ -2,8 +2,7 @@ using System;
 
 namespace TelvoVan.Universal.WinPhone.WinRT.Models
 {
-    // The members of the internal event data classes, each read through the class and written
-    // through its interface.
+    // The members of the internal event data classes.
     internal interface IAdLoadedEventArgsClass { TextAdInfo NewAd { get; set; } }
     internal interface IAdLoadingErrorEventArgsClass { Exception Error { get; set; } }
     internal interface INoAdEventArgsClass { string Message { get; set; } }

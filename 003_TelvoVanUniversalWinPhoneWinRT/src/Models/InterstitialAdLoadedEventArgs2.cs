@@ -3,12 +3,11 @@ namespace TelvoVan.Universal.WinPhone.WinRT.Models
     internal sealed partial class InterstitialAdLoadedEventArgs2 : IInterstitialAdLoadedEventArgsClass
     {
         /// <summary>
-        /// Sets NewAd through the interface cast for the full-screen loaded event.
+        /// Sets NewAd for the full-screen loaded event.
         /// </summary>
         public InterstitialAdLoadedEventArgs2(InterstitialAdInfo2 newAd)
         {
-            var temp = this as IInterstitialAdLoadedEventArgsClass;
-            temp.NewAd = newAd;
+            NewAd = newAd;
         }
     }
 }
