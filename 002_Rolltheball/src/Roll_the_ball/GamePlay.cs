@@ -3278,7 +3278,7 @@ namespace Roll_the_ball
             {
                 string _currentName = "block" + _blocksImage[_rotatePiece._imageName];
 
-                spriteBatch.Draw(_rotatePiece._image, _rotatePiece.getPosition(), new Rectangle?(_sprites[_currentName]._source), _rotatePiece.getColor(), _sprites[_currentName].angle + _rotatePiece.getRotation(), _sprites[_currentName].center, _rotatePiece.getScale(),SpriteEffects.None, 0);
+                spriteBatch.Draw(_rotatePiece._image, _rotatePiece.getPosition(), _sprites[_currentName]._source, _rotatePiece.getColor(), _sprites[_currentName].angle + _rotatePiece.getRotation(), _sprites[_currentName].center, _rotatePiece.getScale(),SpriteEffects.None, 0);
                 spriteBatch.Draw(_assets[4], _rotatePiece.getPosition(), null, Color.White, 0, Vector2(_assets[4].Width / 2, _assets[4].Height / 2), _blockScale - 0.35f, SpriteEffects.None, 0);
             }
 
@@ -3295,7 +3295,7 @@ namespace Roll_the_ball
                         {
                             string _currentName = _blocks[_totalcount];
                             _sourceRectangle = _sprites[_currentName]._source;
-                            spriteBatch.Draw(_assets[10], Rectangle(c * 60 + 30, l * 60 + 30, 60, 60), new Rectangle?(_sourceRectangle), Color.White, _sprites[_currentName].angle, _sprites[_currentName].center, SpriteEffects.None, 0);
+                            spriteBatch.Draw(_assets[10], Rectangle(c * 60 + 30, l * 60 + 30, 60, 60), _sourceRectangle, Color.White, _sprites[_currentName].angle, _sprites[_currentName].center, SpriteEffects.None, 0);
                            
                         }
                         _totalcount++;
@@ -3401,7 +3401,7 @@ namespace Roll_the_ball
             spriteBatch.Draw(
                 MainPage.Instance._buttons,
                 Vector2(238, 32),
-                new Rectangle?(_sprites[_modeBackTex]._source),
+                _sprites[_modeBackTex]._source,
                 Color.White, _sprites[_modeBackTex].angle,
                 _sprites[_modeBackTex].center, 0.8f, SpriteEffects.None, 0);
 
@@ -3432,16 +3432,16 @@ namespace Roll_the_ball
             switch (starCount)
             { 
                 case 1:
-                    spriteBatch.Draw(LevelPage.Instance._levelPage, Vector2(181, 115), new Rectangle?(_sprites["levelStar"]._source), Color.White, _sprites["levelStar"].angle, _sprites["levelStar"].center, 0.65f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(LevelPage.Instance._levelPage, Vector2(181, 115), _sprites["levelStar"]._source, Color.White, _sprites["levelStar"].angle, _sprites["levelStar"].center, 0.65f, SpriteEffects.None, 0);
                     break;
                 case 2:
-                    spriteBatch.Draw(LevelPage.Instance._levelPage, Vector2(181, 115), new Rectangle?(_sprites["levelStar"]._source), Color.White, _sprites["levelStar"].angle, _sprites["levelStar"].center, 0.65f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(LevelPage.Instance._levelPage, Vector2(234, 104), new Rectangle?(_sprites["levelStar"]._source), Color.White, _sprites["levelStar"].angle, _sprites["levelStar"].center, 0.85f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(LevelPage.Instance._levelPage, Vector2(181, 115), _sprites["levelStar"]._source, Color.White, _sprites["levelStar"].angle, _sprites["levelStar"].center, 0.65f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(LevelPage.Instance._levelPage, Vector2(234, 104), _sprites["levelStar"]._source, Color.White, _sprites["levelStar"].angle, _sprites["levelStar"].center, 0.85f, SpriteEffects.None, 0);
                     break;
                 case 3:
-                    spriteBatch.Draw(LevelPage.Instance._levelPage, Vector2(181, 115), new Rectangle?(_sprites["levelStar"]._source), Color.White, _sprites["levelStar"].angle, _sprites["levelStar"].center, 0.65f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(LevelPage.Instance._levelPage, Vector2(234, 104), new Rectangle?(_sprites["levelStar"]._source), Color.White, _sprites["levelStar"].angle, _sprites["levelStar"].center, 0.85f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(LevelPage.Instance._levelPage, Vector2(287, 115), new Rectangle?(_sprites["levelStar"]._source), Color.White, _sprites["levelStar"].angle, _sprites["levelStar"].center, 0.65f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(LevelPage.Instance._levelPage, Vector2(181, 115), _sprites["levelStar"]._source, Color.White, _sprites["levelStar"].angle, _sprites["levelStar"].center, 0.65f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(LevelPage.Instance._levelPage, Vector2(234, 104), _sprites["levelStar"]._source, Color.White, _sprites["levelStar"].angle, _sprites["levelStar"].center, 0.85f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(LevelPage.Instance._levelPage, Vector2(287, 115), _sprites["levelStar"]._source, Color.White, _sprites["levelStar"].angle, _sprites["levelStar"].center, 0.65f, SpriteEffects.None, 0);
                     break;
             }
 
@@ -3608,7 +3608,7 @@ namespace Roll_the_ball
                 Vector2(
                 currentPosition.X + imageWidth / 2,
                 currentPosition.Y + imageHeight / 2), 
-                new Rectangle?(_sprites[_currentName]._source), 
+                _sprites[_currentName]._source, 
                 Color.White, _sprites[_currentName].angle, 
                 _sprites[_currentName].center, _blockScale, SpriteEffects.None, 0);
 
@@ -3616,7 +3616,7 @@ namespace Roll_the_ball
             {
                 spriteBatch.Draw(LevelPage.Instance._levelPage,
                 Vector2(currentPosition.X + imageWidth / 2, currentPosition.Y + imageHeight / 2) + _listOfStarPositions[_color],
-                new Rectangle?(_sprites["star" + starIndex]._source), 
+                _sprites["star" + starIndex]._source, 
                 Color.White, 
                 _sprites["star" + starIndex].angle,
                 _sprites["star" + starIndex].center, 0.3f * _blockScale, 
@@ -3637,13 +3637,13 @@ namespace Roll_the_ball
             spriteBatch.Draw(_texblocks, Vector2(
                 leftGap + j * imageWidth + imageWidth / 2,
                 upperGap + i * imageHeight + imageHeight / 2),
-                new Rectangle? (_sprites[_currentName]._source), Color.White, _sprites[_currentName].angle, _sprites[_currentName].center, _blockScale,  SpriteEffects.None, 0);
+                _sprites[_currentName]._source, Color.White, _sprites[_currentName].angle, _sprites[_currentName].center, _blockScale,  SpriteEffects.None, 0);
 
             if (_starMatrix[i, j])
             {
                 spriteBatch.Draw(LevelPage.Instance._levelPage,
                 Vector2(leftGap + j * imageWidth + imageWidth / 2, upperGap + i * imageHeight + imageHeight / 2) + _listOfStarPositions[_color],
-                new Rectangle? (_sprites["star" + starIndex]._source),
+                _sprites["star" + starIndex]._source,
                 Color.White, _sprites["star" + starIndex].angle, _sprites["star" + starIndex].center, 0.3f * _blockScale, SpriteEffects.None, 0);
             }
 
