@@ -73,10 +73,8 @@ namespace Roll_the_ball
             // upward Y part. At 90° vx is 0 and vy is 10.
             angle = GamePlay.ran.Next(180);                        // angle at which the stones will scatter
             theta1 = Math.PI * angle / 180;                         // angle computed in radians
-            float temp1 = ((float)Math.Cos(theta1));
-            float temp2 = ((float)Math.Sin(theta1));
-            velocity_x = (float)((temp1) * power);
-            velocity_y = (float)((temp2) * power);
+            velocity_x = (float)Math.Cos(theta1) * power;
+            velocity_y = (float)Math.Sin(theta1) * power;
         }
         public void projectile_loop()
         {
