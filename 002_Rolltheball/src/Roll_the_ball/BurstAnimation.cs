@@ -63,7 +63,7 @@ namespace Roll_the_ball
             float angularVelo = 0;
 
             // Size is 0.00 to 0.39 in steps of 0.01.
-            float size = (float)0.01f * (GamePlay.ran.Next(40));
+            float size = 0.01f * (GamePlay.ran.Next(40));
             int ttl = MainPage.ran.Next(10, maxTTL);
 
             return new Particle(_texture, position, velocity, angle, angularVelo
