@@ -118,7 +118,7 @@ public class FeedbackHelper
         {
             // Written through UpdateInfo index 4 while read from settingArray index 3, so the two
             // indexes are not the same numbering.
-            MainPage.Instance.UpdateInfo(4, string.Concat((object)this._launchCount));
+            MainPage.Instance.UpdateInfo(4, string.Concat(this._launchCount));
         }
         catch (Exception)
         {
