@@ -761,12 +761,12 @@ namespace Roll_the_ball     // The namespace change for each Project
         public static void AutoAdjustmentOfText(int listIndex, int Screenwidth, float scaling, ref List<int> Index_help)
         {
             //Easy understading algorithm : try to write text from last words and before screen edge if there is any word isnot written acomplitly then just cut that word and use it in next line
-            List<string> workingStringList17 = new List<string>();
+            List<string> workingStringList = new List<string>();
 
             // Splits on a real newline and on the literal two-character "\n" text that the XML
             // attributes carry. StringSplitOptions.None keeps empty segments so blank lines
             // survive as empty entries.
-            workingStringList17 = updateableGameScreen.wordsList[listIndex].Split(new string[] { "\n", "\\n" }, StringSplitOptions.None).ToList<String>();    //wordsList is just to access lauguage and this var will not affect final display of text, working list is the main list which affects the display
+            workingStringList = updateableGameScreen.wordsList[listIndex].Split(new string[] { "\n", "\\n" }, StringSplitOptions.None).ToList<String>();    //wordsList is just to access lauguage and this var will not affect final display of text, working list is the main list which affects the display
 
 
             // Removal happens before Last_Index is read, so Last_Index is the first index the new
@@ -782,32 +782,32 @@ namespace Roll_the_ball     // The namespace change for each Project
             int letterpos;
             int Index_count = 0;
             int Last_Index = updateableGameScreen.wordsList.Count;
-            for (int i = 0; i < workingStringList17.Count; i++)
+            for (int i = 0; i < workingStringList.Count; i++)
             {
-                letterpos = workingStringList17[i].Length - 1;
+                letterpos = workingStringList[i].Length - 1;
                 Index_count = 0;
                 // An empty segment is added unchanged. This keeps blank lines and avoids indexing
                 // into an empty string below.
                 if (letterpos < 0)
                 {
-                    updateableGameScreen.wordsList.Add(workingStringList17[i]);
+                    updateableGameScreen.wordsList.Add(workingStringList[i]);
                     continue;
                 }
                 else
                 {
                     // Trims trailing spaces and non-breaking spaces (char 160) by moving letterpos
                     // back, then skips leading ones; a segment of spaces only leaves an empty line.
-                    while (letterpos >= 0 && (workingStringList17[i][letterpos] == ' ' || workingStringList17[i][letterpos] == (char)160))
+                    while (letterpos >= 0 && (workingStringList[i][letterpos] == ' ' || workingStringList[i][letterpos] == (char)160))
                     {
                         letterpos--;
                     }
-                    while (Index_count <= letterpos && (workingStringList17[i][Index_count] == ' ' || workingStringList17[i][Index_count] == (char)160))
+                    while (Index_count <= letterpos && (workingStringList[i][Index_count] == ' ' || workingStringList[i][Index_count] == (char)160))
                     {
                         Index_count++;
                     }
                     // Index_count is used as a one-based start in the Substring below.
                     Index_count++;
-                    temp = workingStringList17[i].Substring(Index_count - 1, (letterpos + 1 - (Index_count - 1)));
+                    temp = workingStringList[i].Substring(Index_count - 1, (letterpos + 1 - (Index_count - 1)));
                 }
 
                 buttonNoOfLetters = 0;
