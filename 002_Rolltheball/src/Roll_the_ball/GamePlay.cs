@@ -2585,12 +2585,12 @@ namespace Roll_the_ball
             Vector2 left = blockCenter - Vector2(imageWidth / 2, 0);
             Vector2 right = blockCenter + Vector2(imageWidth / 2, 0);
 
-            // top_right is the cell's top-right corner, left_1 its bottom-left corner, and
+            // top_right is the cell's top-right corner, bottom_left its bottom-left corner, and
             // blockPosition its top-left corner. These are the arc centres for the UR, LD and LU
             // corners; DR uses the bottom-right corner.
             Vector2 top_right = blockPosition + Vector2(imageWidth, 0);
 
-            Vector2 left_1 = down - Vector2(imageWidth / 2, 0);
+            Vector2 bottom_left = down - Vector2(imageWidth / 2, 0);
 
             switch (blockName)
             {
@@ -2700,7 +2700,7 @@ namespace Roll_the_ball
                     {
                         case "Right":
                             islinearPath = false;
-                            _ballCenter = left_1;
+                            _ballCenter = bottom_left;
                             isUpdatePath = true;
                             _ballRotation = MathHelper.ToRadians(-90);
                             maxRotation = MathHelper.ToRadians(-180);
@@ -2710,7 +2710,7 @@ namespace Roll_the_ball
                             break;
                         case "Up":
                             islinearPath = false;
-                            _ballCenter = left_1;
+                            _ballCenter = bottom_left;
                             isUpdatePath = true;
                             _ballRotation = MathHelper.ToRadians(180);
                             maxRotation = MathHelper.ToRadians(270);
@@ -2726,7 +2726,7 @@ namespace Roll_the_ball
                     {
                         case "Up":
                             islinearPath = false;
-                            _ballCenter = left_1 + Vector2(imageWidth, 0);
+                            _ballCenter = bottom_left + Vector2(imageWidth, 0);
                             isUpdatePath = true;
                             _ballRotation = MathHelper.ToRadians(0);
                             maxRotation = MathHelper.ToRadians(-90);
@@ -2736,7 +2736,7 @@ namespace Roll_the_ball
                             break;
                         case "Left":
                             islinearPath = false;
-                            _ballCenter = left_1 + Vector2(imageWidth, 0);
+                            _ballCenter = bottom_left + Vector2(imageWidth, 0);
                             isUpdatePath = true;
                             _ballRotation = MathHelper.ToRadians(270);
                             maxRotation = MathHelper.ToRadians(360);
@@ -2819,7 +2819,7 @@ namespace Roll_the_ball
 
             Vector2 top_right = blockPosition + Vector2(imageWidth, 0);
 
-            Vector2 left_1 = down - Vector2(imageWidth / 2, 0);
+            Vector2 bottom_left = down - Vector2(imageWidth / 2, 0);
 
             switch (blockName)
             {
@@ -2911,7 +2911,7 @@ namespace Roll_the_ball
                     {
                         case "Right":
                             islinearPath = false;
-                            _ballCenter = left_1;
+                            _ballCenter = bottom_left;
                             isUpdatePath = true;
                             _ballRotation = MathHelper.ToRadians(-90);
                             maxRotation = MathHelper.ToRadians(-180);
@@ -2922,7 +2922,7 @@ namespace Roll_the_ball
                             break;
                         case "Up":
                             islinearPath = false;
-                            _ballCenter = left_1;
+                            _ballCenter = bottom_left;
                             isUpdatePath = true;
                             _ballRotation = MathHelper.ToRadians(180);
                             maxRotation = MathHelper.ToRadians(270);
@@ -2939,7 +2939,7 @@ namespace Roll_the_ball
                     {
                         case "Up":
                             islinearPath = false;
-                            _ballCenter = left_1 + Vector2(imageWidth, 0);
+                            _ballCenter = bottom_left + Vector2(imageWidth, 0);
                             isUpdatePath = true;
                             _ballRotation = MathHelper.ToRadians(0);
                             maxRotation = MathHelper.ToRadians(-90);
@@ -2950,7 +2950,7 @@ namespace Roll_the_ball
                             break;
                         case "Left":
                             islinearPath = false;
-                            _ballCenter = left_1 + Vector2(imageWidth, 0);
+                            _ballCenter = bottom_left + Vector2(imageWidth, 0);
                             isUpdatePath = true;
                             _ballRotation = MathHelper.ToRadians(270);
                             maxRotation = MathHelper.ToRadians(360);
