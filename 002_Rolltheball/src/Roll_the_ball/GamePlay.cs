@@ -3408,10 +3408,10 @@ namespace Roll_the_ball
             // Strings are centred by measuring them at the same scale they are drawn with.
             float _xPos = (Device_Width - MainPage.Instance.GetMultiLingualStringLengthFont(LevelPage.Instance._worldString, 0.25f)) / 2;
             MainPage.Instance.DrawMultiLingualStringUsingFont(LevelPage.Instance._worldString, Vector2(_xPos, 38), Color.White, 0.25f);
-            float _variable = 190;
+            float _slotWidth = 190;
             float _actLevel = MainPage.Instance.GetMultiLingualStringLengthFont(levelNumber + "", 0.55f);
             // The level number is centred in a 190 px slot that starts at x = 300.
-            _xPos = 300 + (_variable - _actLevel) / 2;
+            _xPos = 300 + (_slotWidth - _actLevel) / 2;
             
             MainPage.Instance.DrawMultiLingualStringUsingFont(levelNumber + "", Vector2(_xPos, 140), _fontColor, 0.55f);
 
