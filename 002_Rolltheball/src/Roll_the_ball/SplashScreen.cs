@@ -64,11 +64,11 @@ namespace Roll_the_ball
                 {
                     // Keys have ".png" removed, which is why callers use names such as
                     // "levelStar".
-                    string name1 = entry.Key.Replace(".png", "");
+                    string frameName = entry.Key.Replace(".png", "");
                     PList item = (PList)temp[entry.Key];
                     string frame = (string)item["frame"];
                     bool rotated = (bool)item["rotated"];
-                    GamePlay.Instance._sprites.Add(name1, new SpriteFrame(frame, rotated));
+                    GamePlay.Instance._sprites.Add(frameName, new SpriteFrame(frame, rotated));
                 }
             }
             base.LoadContent();
