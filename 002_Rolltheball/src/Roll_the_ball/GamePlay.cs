@@ -3034,9 +3034,7 @@ namespace Roll_the_ball
         /// </summary>
         private void UpdateVariablesAccordingToPieces(Vector2 _pos, string _piece)
         {
-            string blockName = _piece;
-
-            switch (blockName)
+            switch (_piece)
             {
                 case "FixedUR":
                 case "MovableUR":
