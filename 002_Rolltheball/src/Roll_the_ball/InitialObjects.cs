@@ -28,7 +28,7 @@ namespace Roll_the_ball
         }
 
         //---------Execution for animation conditions is done below-----------
-        public void Update(int @remove)
+        public void Update(int index)
         {
             if (delay < maxDelay)
             {
@@ -45,7 +45,7 @@ namespace Roll_the_ball
                 if(_tile.getScale() == Vector2(GamePlay.Instance._blockScale,GamePlay.Instance._blockScale))
                 {
                     GamePlay.virtualMatrix[_row, _col] = colorName;
-                    GamePlay.Instance._listOfInitials.RemoveAt(@remove);        //Removes the block from initial list when animation is finished
+                    GamePlay.Instance._listOfInitials.RemoveAt(index);        //Removes the block from initial list when animation is finished
                 }
             }
         }
