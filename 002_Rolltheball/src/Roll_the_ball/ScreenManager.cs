@@ -239,21 +239,21 @@ namespace Roll_the_ball     // The namespace change for each Project
 
         public void UpdateBlock(TweenTexture2D _tweenObject, Vector2 _blockScale, string _direction, float _delay,float duration = 0.1f)
         {
-            Tween.to(_tweenObject, 3, duration).target(_blockScale.X, _blockScale.Y).ease(TweenEquations.easeNone).Delay(_delay).start(tweenManager);
+            Tween.to(_tweenObject, SpriteAccessor.SCALE_XY, duration).target(_blockScale.X, _blockScale.Y).ease(TweenEquations.easeNone).Delay(_delay).start(tweenManager);
         }
         public void UpdateBall(TweenTexture2D _tween, Vector2 _target, bool isBaunceBack = false, bool isDialogBox = false)
         {
             if (isDialogBox)
             {
-                Tween.to(_tween, 1, 0.5f).target(_target.X, _target.Y).ease(TweenEquations.easeOutBack).Delay(0).start(tweenManager);
+                Tween.to(_tween, SpriteAccessor.POS_XY, 0.5f).target(_target.X, _target.Y).ease(TweenEquations.easeOutBack).Delay(0).start(tweenManager);
             }
             else if (isBaunceBack)
             {
-                Tween.to(_tween, 1, 0.3f).target(_target.X, _target.Y).ease(TweenEquations.easeOutBack).Delay(0).start(tweenManager);
+                Tween.to(_tween, SpriteAccessor.POS_XY, 0.3f).target(_target.X, _target.Y).ease(TweenEquations.easeOutBack).Delay(0).start(tweenManager);
             }
             else
             {
-                Tween.to(_tween, 1, 0.1f).target(_target.X, _target.Y).ease(TweenEquations.easeNone).Delay(0).start(tweenManager);
+                Tween.to(_tween, SpriteAccessor.POS_XY, 0.1f).target(_target.X, _target.Y).ease(TweenEquations.easeNone).Delay(0).start(tweenManager);
             }
 
         }
@@ -262,7 +262,7 @@ namespace Roll_the_ball     // The namespace change for each Project
         {
             // The scale is reset to zero first, so the star always grows from nothing.
             _tweenObject.setScale(0, 0);
-            Tween.to(_tweenObject, 3, 0.1f).target(_finalScale.X, _finalScale.Y).ease(TweenEquations.easeNone).Delay(0).start(tweenManager);
+            Tween.to(_tweenObject, SpriteAccessor.SCALE_XY, 0.1f).target(_finalScale.X, _finalScale.Y).ease(TweenEquations.easeNone).Delay(0).start(tweenManager);
         }
 
         public void UpdateHand(TweenTexture2D _tweenObject, Vector2 target, bool isRotateBolck = false)
@@ -270,14 +270,14 @@ namespace Roll_the_ball     // The namespace change for each Project
             if (isRotateBolck)
             {
                 // Yoyo repeats 10 times with no pause between them.
-                Tween.to(_tweenObject, 3, 0.5f).target(0.5f,0.5f).ease(TweenEquations.easeNone).Delay(0).repeatYoyo(10, 0).start(tweenManager);
+                Tween.to(_tweenObject, SpriteAccessor.SCALE_XY, 0.5f).target(0.5f,0.5f).ease(TweenEquations.easeNone).Delay(0).repeatYoyo(10, 0).start(tweenManager);
             }
             else
             {
                 // The two tweens run in parallel, and the whole group repeats 10 times.
                 Timeline.createParallel().beginParallel().
-                    push(Tween.to(_tweenObject, 1, 0.5f).target(target.X, target.Y).ease(TweenEquations.easeNone)).
-                    push(Tween.to(_tweenObject, 5, 2f).target(0.1f,0.1f).ease(TweenEquations.easeNone)).
+                    push(Tween.to(_tweenObject, SpriteAccessor.POS_XY, 0.5f).target(target.X, target.Y).ease(TweenEquations.easeNone)).
+                    push(Tween.to(_tweenObject, SpriteAccessor.TRANSPARENCY, 2f).target(0.1f,0.1f).ease(TweenEquations.easeNone)).
                     end().Delay(0).repeat(10,0).
                     start(tweenManager);
             }
@@ -297,10 +297,10 @@ namespace Roll_the_ball     // The namespace change for each Project
                 _tweenObject.setScale(0, 0);
             }
             Timeline.createSequence().
-                push(Tween.to(_tweenObject, 3, 0.75f).target(1,1).ease(TweenEquations.easeOutBack)).
+                push(Tween.to(_tweenObject, SpriteAccessor.SCALE_XY, 0.75f).target(1,1).ease(TweenEquations.easeOutBack)).
                 beginParallel().
-                   push(Tween.to(_tweenObject, 2, 0.75f).targetRelative(0, relativeTarget).ease(TweenEquations.easeInSine).Delay(0.2f)).
-                   push(Tween.to(_tweenObject, 5, 0.75f).target(0).ease(TweenEquations.easeInSine).Delay(0.2f)).
+                   push(Tween.to(_tweenObject, SpriteAccessor.CPOS_XY, 0.75f).targetRelative(0, relativeTarget).ease(TweenEquations.easeInSine).Delay(0.2f)).
+                   push(Tween.to(_tweenObject, SpriteAccessor.TRANSPARENCY, 0.75f).target(0).ease(TweenEquations.easeInSine).Delay(0.2f)).
                 end().
                 start(tweenManager);
         }
