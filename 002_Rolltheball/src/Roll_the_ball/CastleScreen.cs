@@ -83,7 +83,7 @@ namespace Roll_the_ball
             myGestureType = GestureType.Tap | GestureType.DragComplete | GestureType.VerticalDrag;
             _tween.Location = Vector2(0, 180);
             // The list slides in from y 180; scrolling and taps wait until the tween reaches 0.
-            screenManager.UpdateTween(_tween, 1, 0.5f, -180);
+            screenManager.UpdateTween(_tween, Vector2Accessor.Y, 0.5f, -180);
             UpdateModeStrings();
             downBoundary = 0;
             // Each pack row is 108 px tall and four rows fit on screen, so the scroll limit is 108

@@ -433,7 +433,7 @@ namespace Roll_the_ball
             // animation.
             _tweenObject.Equation = TweenEngine.TweenEquations.easeOutElastic;
             _tweenObject.Location = Vector2(-500, 0f);
-            screenManager.UpdateTween(_tweenObject, 0, 2.5f, 500);
+            screenManager.UpdateTween(_tweenObject, TweenAccesors.Vector2Accessor.X, 2.5f, 500);
 
             UpdateBackground();
 
@@ -2271,7 +2271,7 @@ namespace Roll_the_ball
                                                         // turned piece back.
                                                         virtualMatrix[i, j] = "None";
 
-                                                        screenManager.UpdateTween(_rotatePiece, 4, 0.25f, MathHelper.ToRadians(90), false);
+                                                        screenManager.UpdateTween(_rotatePiece, TweenAccesors.SpriteAccessor.ROTATION, 0.25f, MathHelper.ToRadians(90), false);
                                                         isRotatePiece = true;
 
                                                         if (_listOfHelp.Count > 0)
@@ -2296,7 +2296,7 @@ namespace Roll_the_ball
                                                     _rotatePiece.setPosition(leftGap + j * imageWidth + imageWidth / 2, upperGap + i * imageHeight + imageHeight / 2);
                                                     virtualMatrix[i, j] = "None";
 
-                                                    screenManager.UpdateTween(_rotatePiece, 4, 0.25f, MathHelper.ToRadians(90), false);
+                                                    screenManager.UpdateTween(_rotatePiece, TweenAccesors.SpriteAccessor.ROTATION, 0.25f, MathHelper.ToRadians(90), false);
                                                     isRotatePiece = true;
                                                 }
                                             }

@@ -82,7 +82,7 @@ namespace Roll_the_ball
             // X to reach exactly 0 before starting the stars and allowing taps.
             _tween.Location = Vector2(-240, 0);
             _tween.Equation =  TweenEngine.TweenEquations.easeOutBack;
-            screenManager.UpdateTween(_tween, 0, 1.5f, 240);
+            screenManager.UpdateTween(_tween, TweenAccesors.Vector2Accessor.X, 1.5f, 240);
             isButtonClicked = false;
             if (isLevelComplete)
             {

@@ -227,7 +227,7 @@ namespace Roll_the_ball
             float _rowheight = button_height * _row + (_row - 1) * yGapBetweenButtons + 180;
             _tween.Location = new Vector2(0, 180);
             _tweenFinalY = 180 - _rowheight;
-            screenManager.UpdateTween(_tween, 1, 0.5f, -_rowheight);
+            screenManager.UpdateTween(_tween, TweenAccesors.Vector2Accessor.Y, 0.5f, -_rowheight);
 
             base.ReInitialize();
         }

@@ -145,7 +145,7 @@ namespace Roll_the_ball
             myGestureType = GestureType.Tap;
             // The buttons slide up 180 px into place.
             _tween.Location = Vector2(0, 180);
-            screenManager.UpdateTween(_tween, 1, 0.5f, -180);
+            screenManager.UpdateTween(_tween, TweenAccesors.Vector2Accessor.Y, 0.5f, -180);
             base.ReInitialize();
         }
 

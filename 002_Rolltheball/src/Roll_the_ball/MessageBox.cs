@@ -210,7 +210,7 @@ namespace Roll_the_ball
                                     _tweenObject = new TweenObject();
                                     _tweenObject.Equation = TweenEquations.easeInOutElastic;
                                     _tweenObject.Location = Vector2(0, 0);
-                                    screenManager.UpdateTween(_tweenObject, 0, 1, 600);
+                                    screenManager.UpdateTween(_tweenObject, Vector2Accessor.X, 1, 600);
                                     isStart = false;
                                 }
                             }
@@ -222,7 +222,7 @@ namespace Roll_the_ball
                                     GamePlay.Instance._tweenObject = new TweenObject();
                                     GamePlay.Instance._tweenObject.Equation = TweenEquations.easeInOutElastic;
                                     GamePlay.Instance._tweenObject.Location = Vector2(0, 0);
-                                    GameSummary.Instance.screenManager.UpdateTween(GamePlay.Instance._tweenObject, 0, 1, 600);
+                                    GameSummary.Instance.screenManager.UpdateTween(GamePlay.Instance._tweenObject, Vector2Accessor.X, 1, 600);
                                 }
                             }
                         }
@@ -316,7 +316,7 @@ namespace Roll_the_ball
                                                 {
                                                     // Every element is tweened away together; Update
                                                     // waits for slot 0 to reach its end position.
-                                                    screenManager.UpdateTween(_tweenAnimations[j], 1, 0.5f, 500, false);
+                                                    screenManager.UpdateTween(_tweenAnimations[j], SpriteAccessor.POS_XY, 0.5f, 500, false);
                                                 }
                                             }
                                             break;
@@ -326,7 +326,7 @@ namespace Roll_the_ball
                                                 clickedButton = i;
                                                 for (int j = 0; j < _tweenAnimations.Length; j++)
                                                 {
-                                                    screenManager.UpdateTween(_tweenAnimations[j], 1, 0.5f, 500, false);
+                                                    screenManager.UpdateTween(_tweenAnimations[j], SpriteAccessor.POS_XY, 0.5f, 500, false);
                                                 }
                                             }
                                             break;
@@ -336,7 +336,7 @@ namespace Roll_the_ball
                                                 clickedButton = i;
                                                 for (int j = 0; j < _tweenAnimations.Length; j++)
                                                 {
-                                                    screenManager.UpdateTween(_tweenAnimations[j], 1, 0.5f, 500, false);
+                                                    screenManager.UpdateTween(_tweenAnimations[j], SpriteAccessor.POS_XY, 0.5f, 500, false);
                                                 }
                                             }
                                             break;

@@ -45,7 +45,7 @@ namespace Roll_the_ball.Class_Files
             // The panel starts 300 px left of its resting place and eases to (0, 0), overshooting
             // slightly on the way.
             screen_movement.Location = new Vector2(-300, 0);
-            Tween.to(screen_movement, 0, 1).target(0, 0).ease(TweenEquations.easeOutBack).start(screenManager.tweenManager);
+            Tween.to(screen_movement, TweenAccesors.Vector2Accessor.X, 1).target(0, 0).ease(TweenEquations.easeOutBack).start(screenManager.tweenManager);
             base.ReInitialize();
         }
         bool is_detect_touch;
