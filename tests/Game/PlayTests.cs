@@ -241,7 +241,7 @@ namespace Tests.Games
             var sprite = new TweenAccesors.TweenTexture2D(Screens.blank, Vector2.Zero, Vector2.One, 0, new Color(200, 100, 50));
             sprite.setTransparency(0.5f);
             var tweens = new TweenEngine.TweenManager();
-            TweenEngine.Tween.to(sprite, 6, 1f).target(100, 50, 0).ease(TweenEngine.TweenEquations.easeNone).start(tweens);   // TINT
+            TweenEngine.Tween.to(sprite, TweenAccesors.SpriteAccessor.TINT, 1f).target(100, 50, 0).ease(TweenEngine.TweenEquations.easeNone).start(tweens);
             tweens.update(0.5f);
             Assert.Equal(new Color(150, 75, 25) * 0.5f, sprite.getColor());
         }
