@@ -89,7 +89,7 @@ namespace Tests.Games
 
         static Visibility XamlBanner => Get<AdControl>(GamePage.Instance, "telvovan").Visibility;
 
-        [Fact]
+        [HostFact]
         public void PromotionBanner_IsDrawnOnTheMenuAndItsTapOpensItsGamesDownloadPage()
         {
             Tick(31);
@@ -107,7 +107,7 @@ namespace Tests.Games
             Assert.Contains("Launcher: http://www.puzzlehub.example/Download.aspx?game=" + game + "\n", Printed());
         }
 
-        [Fact]
+        [HostFact]
         public void VersionCheck_AboveTenAsksToUpdate_NotAboveTenDoesNot()
         {
             string data = Directory.CreateTempSubdirectory().FullName;
@@ -147,7 +147,7 @@ namespace Tests.Games
             }
         }
 
-        [Fact]
+        [HostFact]
         public void FullScreenPromotion_AfterAFifthLevel_ClosesAndRecordsItsDownload()
         {
             var ad = ScreenManager._fullScreenAds;
@@ -197,7 +197,7 @@ namespace Tests.Games
             Assert.Equal("1", new DatabaseHelperClass().ReadOtherInformation()[0].Language);
         }
 
-        [Fact]
+        [HostFact]
         public void FullScreenPromotion_TakesEachNameOfItsListAndOutlastsAnUnreachableServer()
         {
             var ad = ScreenManager._fullScreenAds;
@@ -244,7 +244,7 @@ namespace Tests.Games
             }
         }
 
-        [Fact]
+        [HostFact]
         public void VideoAdOffer_AtAFifthLevel_PlaysTheAdAndItsEndBringsBackMusicAndTimer()
         {
             if (MainPage.settingArray[1] != 0) MainPage.Instance.UpdteButtons(4, -1);
@@ -273,7 +273,7 @@ namespace Tests.Games
             Assert.Equal(MediaState.Playing, MediaPlayer.State);
         }
 
-        [Fact]
+        [HostFact]
         public void RatingPrompt_AtLaunchCountsAndEvery25thLevel_YesIsKeptAcrossARestart()
         {
             MainPage.Instance.UpdateInfo(3, "0");

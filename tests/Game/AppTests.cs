@@ -22,7 +22,7 @@ namespace Tests.Games
                 + " tables " + db.ExecuteScalar<int>("select count(*) from sqlite_master where name in ('tblStar', 'tblScore', 'tblInfo')");
         }
 
-        [Fact]
+        [HostFact]
         public void LaunchShowsSplashThenMenuAndCreatesTheDatabaseOnce()
         {
             Menu();
@@ -36,7 +36,7 @@ namespace Tests.Games
             Assert.Equal("1Classic,2Star,3Rotation,4Moving,5Mode5 info 1 tables 3", Database());
         }
 
-        [Fact]
+        [HostFact]
         public void MenuLeadsToEachModesPacksAndGridAndHomeAndBackLeadBack()
         {
             Menu();
@@ -63,7 +63,7 @@ namespace Tests.Games
             }
         }
 
-        [Fact]
+        [HostFact]
         public void SoundAndMusicTogglesAreObeyedAndKeptAfterARestart()
         {
             Menu();
@@ -92,7 +92,7 @@ namespace Tests.Games
             }
         }
 
-        [Fact]
+        [HostFact]
         public void LongTextIsLaidOutInLinesBrokenAtASpaceElseCutAtTheLineEnd()
         {
             Menu();
@@ -111,7 +111,7 @@ namespace Tests.Games
             }
         }
 
-        [Fact]
+        [HostFact]
         public void BackOnTheMenuAsksToQuitNoStaysYesExits()
         {
             Menu();

@@ -10,7 +10,7 @@ namespace Tests.Games
     public class BannerInGameTests
     {
         // GamePage's ad timer shows the TelvoVan banner on screens with a bottom ad and hides it on the others.
-        [Fact]
+        [HostFact]
         public void XamlBannerShowsOnlyOnScreensWithABottomAd()
         {
             Menu();

@@ -21,7 +21,7 @@ namespace Tests.Games
             Restart();
         }
 
-        [Fact]
+        [HostFact]
         public void ClassicLevelSolvedScoresMovesAgainstParStoresAndUnlocksTheNext()
         {
             Menu();
@@ -54,7 +54,7 @@ namespace Tests.Games
             Menu();
         }
 
-        [Fact]
+        [HostFact]
         public void StarLevelCountsTheStarsTheBallRollsOver()
         {
             Menu();
@@ -72,7 +72,7 @@ namespace Tests.Games
             Menu();
         }
 
-        [Fact]
+        [HostFact]
         public void RotationLevelSolvedByTurningAMarkedPiece()
         {
             Menu();
@@ -88,7 +88,7 @@ namespace Tests.Games
             Assert.False(GamePlay.isGameSummaryPage);
         }
 
-        [Fact]
+        [HostFact]
         public void MovingLevelCompletedAfterStartWhileTheBallRolls()
         {
             Menu();
@@ -107,7 +107,7 @@ namespace Tests.Games
             Menu();
         }
 
-        [Fact]
+        [HostFact]
         public void MovingLevelFailsWhenTheBallRunsIntoAGap()
         {
             Menu();
@@ -125,7 +125,7 @@ namespace Tests.Games
             Menu();
         }
 
-        [Fact]
+        [HostFact]
         public void TutorialAcceptsOnlyTheHintedMoves()
         {
             Menu();
@@ -141,7 +141,7 @@ namespace Tests.Games
             Menu();
         }
 
-        [Fact]
+        [HostFact]
         public void RestartAndPauseByButtonAndBackResumeRestartOrLeave()
         {
             Menu();
@@ -169,7 +169,7 @@ namespace Tests.Games
             Menu();
         }
 
-        [Fact]
+        [HostFact]
         public void NextAfterAPacksLastLevelShowsThePackListWithTheNextPackOpen()
         {
             Menu();
@@ -187,7 +187,7 @@ namespace Tests.Games
             Menu();
         }
 
-        [Theory]
+        [HostTheory]
         [InlineData("StartCR,FixedH,EndCR", true)]   // straight into the end's open side
         [InlineData("StartCR,FixedH,EndCL", false)]   // into its closed side
         [InlineData("StartCR,None,EndCR", false)]   // a gap
@@ -216,7 +216,7 @@ namespace Tests.Games
             }
         }
 
-        [Theory]
+        [HostTheory]
         [InlineData(2, 3)]   // par
         [InlineData(12, 2)]   // par + 10
         [InlineData(13, 1)]
@@ -234,7 +234,7 @@ namespace Tests.Games
             Menu();
         }
 
-        [Fact]
+        [HostFact]
         public void TintTweenOfAHalfTransparentSpriteRunsFromItsTintAndKeepsItsAlpha()
         {
             Menu();
@@ -246,7 +246,7 @@ namespace Tests.Games
             Assert.Equal(new Color(150, 75, 25) * 0.5f, sprite.getColor());
         }
 
-        [Fact]
+        [HostFact]
         public void StoredLevelKeepsTheMostStarsAndTheFewestMoves()
         {
             Menu();

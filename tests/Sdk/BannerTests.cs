@@ -28,7 +28,7 @@ namespace Tests.Sdk
         static DispatcherTimer Timer(AdControl banner, string name) =>
             (DispatcherTimer)typeof(AdControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(banner);
 
-        [Fact]
+        [HostFact]
         public void TextAndImageAdsAreShownInTurnEveryRefreshInterval()
         {
             var loaded = new List<string>();
@@ -60,7 +60,7 @@ namespace Tests.Sdk
             Assert.Equal("http://www.advertiser.example/image", clicked);
         }
 
-        [Fact]
+        [HostFact]
         public void StillValidCachedAdIsShownWithoutARequest()
         {
             int loaded = 0;
@@ -75,7 +75,7 @@ namespace Tests.Sdk
             Assert.Equal(0, Requests("/GetAd"));
         }
 
-        [Fact]
+        [HostFact]
         public void NoAdAndServerErrorRaiseTheirEventsAndCollapseOnErrorCollapses()
         {
             string noAd = null;
@@ -93,7 +93,7 @@ namespace Tests.Sdk
             Assert.Equal(Visibility.Collapsed, banner.Visibility);
         }
 
-        [Fact]
+        [HostFact]
         public void ImpressionIsLoggedOncePerNetworkAdWhileVisible()
         {
             int errors = 0;
@@ -106,7 +106,7 @@ namespace Tests.Sdk
         }
 
         // Hidden, faint (through an ancestor's opacity) or covered: not counted, an error on each check; visible again: counted.
-        [Fact]
+        [HostFact]
         public void HiddenFaintOrCoveredAdIsNotCounted()
         {
             int errors = 0;
@@ -142,7 +142,7 @@ namespace Tests.Sdk
             Assert.Equal(before, errors);
         }
 
-        [Fact]
+        [HostFact]
         public void TapsOpenTheAdTheStoreAndTheNetworksPage()
         {
             int loaded = 0;
@@ -166,7 +166,7 @@ namespace Tests.Sdk
         }
 
         // A first start in which the player taps a store ad: the installation flag and the saved click are both kept.
-        [Fact]
+        [HostFact]
         public void StartTrackingReportsTheInstallationOnceAcrossRestarts()
         {
             // A new installation: nothing reported yet.

@@ -8,7 +8,7 @@ namespace Tests.Sdk
     [Collection("Host")]
     public class CacheAndSettingsTests
     {
-        [Fact]
+        [HostFact]
         public void CachedAdIsValidForItsSizeUntilNearTheInterval()
         {
             AdCacher.Cache(new TextAdInfo { AdId = 1 }, AdSize.BannerWP);
@@ -18,7 +18,7 @@ namespace Tests.Sdk
             Assert.False(AdCacher.IsAdAvailable(4, AdSize.BannerWP));
         }
 
-        [Fact]
+        [HostFact]
         public void SettingsKeepTheInstallationAndTheClickedAdAcrossReads()
         {
             // Settings stored by an older version: the reset starts a new installation.

@@ -54,7 +54,7 @@ namespace Tests.Sdk
         }
 
         // LoadAd and LoadAdAsync each cache the ad with its image: the show that follows asks the server for nothing.
-        [Fact]
+        [HostFact]
         public void LoadedAdIsCachedWithItsImageForTheNextShow()
         {
             var ad = Initialised();
@@ -75,7 +75,7 @@ namespace Tests.Sdk
         }
 
         // An ad whose image can't be downloaded is neither cached nor reported as loaded.
-        [Fact]
+        [HostFact]
         public void AdWhoseImageFailsIsNeitherCachedNorLoaded()
         {
             int errors = 0;
@@ -89,7 +89,7 @@ namespace Tests.Sdk
 
         // A show that ended (shown from the network by ShowAdAsync, or failed in ShowAd) leaves nothing pending: the next
         // LoadAd caches its ad and shows nothing.
-        [Fact]
+        [HostFact]
         public void LoadAfterAnEndedShowOnlyCaches()
         {
             string s55 = S55("http://serve.ads-network.example/ServeInt/img/s-55.jpg");
@@ -109,7 +109,7 @@ namespace Tests.Sdk
         }
 
         // Shown from the network (ShowAd) and from the cache (ShowAdAsync): the impression is logged once, a second show does nothing.
-        [Fact]
+        [HostFact]
         public void ShownAdLogsOneImpressionAndBlocksASecondShow()
         {
             var ad = Initialised();
@@ -132,7 +132,7 @@ namespace Tests.Sdk
             Close(ad.Close);
         }
 
-        [Fact]
+        [HostFact]
         public void TapAfterTheFirstSecondOpensTheClickUrl()
         {
             var ad = Initialised();
@@ -148,7 +148,7 @@ namespace Tests.Sdk
         }
 
         // The close glyph sits at the top right of the image area: 400x640 at (40, 96) below the 32 high status bar.
-        [Fact]
+        [HostFact]
         public void GlyphBackAndCloseEachCloseThePopupOnce()
         {
             var ad = Initialised();
@@ -164,7 +164,7 @@ namespace Tests.Sdk
         }
 
         // Before TelvoVanClient.Initialize has finished, showing throws the message that tells the app what to do.
-        [Fact]
+        [HostFact]
         public void ShowingBeforeInitialisationThrows()
         {
             var status = TelvoVanClient.Status;
