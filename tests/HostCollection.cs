@@ -18,16 +18,12 @@ namespace Tests
     [XunitTestCaseDiscoverer("Tests.HostFactDiscoverer", "Tests")]
     public sealed class HostFactAttribute : FactAttribute { }
 
-    public sealed class HostFactDiscoverer : IXunitTestCaseDiscoverer
+    public sealed class HostFactDiscoverer : FactDiscoverer
     {
-        readonly IMessageSink _sink;
+        public HostFactDiscoverer(IMessageSink sink) : base(sink) { }
 
-        public HostFactDiscoverer(IMessageSink sink) { _sink = sink; }
-
-        public IEnumerable<IXunitTestCase> Discover(ITestFrameworkDiscoveryOptions options, ITestMethod method, IAttributeInfo attribute)
-        {
-            yield return new HostTestCase(_sink, options.MethodDisplayOrDefault(), options.MethodDisplayOptionsOrDefault(), method);
-        }
+        protected override IXunitTestCase CreateTestCase(ITestFrameworkDiscoveryOptions options, ITestMethod method, IAttributeInfo attribute) =>
+            new HostTestCase(DiagnosticMessageSink, options.MethodDisplayOrDefault(), options.MethodDisplayOptionsOrDefault(), method);
     }
 
     // A theory whose data rows each run as such a test.
